@@ -1,0 +1,92 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The start: does the Unity player's part. It registers the scene builders, opens scene 0 and
+/// reads one command a line from standard input until the input ends (the player closes the game)
+/// or the game quits.
+/// </summary>
+public static class Program
+{
+    public static void Main()
+    {
+        Host.Init();
+        Scenes.Register();
+        try
+        {
+            Host.LoadScene(0);
+            string line;
+            while (!Host.HasQuit && (line = Console.ReadLine()) != null)
+            {
+                string output = Run(line);
+                if (output != null) Console.Write(output);
+            }
+            if (!Host.HasQuit) Application.Quit();
+        }
+        catch (Host.QuitException) { }
+    }
+
+    /// <summary>Runs one command; returns what it prints, if anything.</summary>
+    public static string Run(string line)
+    {
+        string[] parts = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+        if (parts.Length == 0) return null;
+        string arg = parts.Length > 1 ? parts[1].Trim() : null;
+        switch (parts[0])
+        {
+            case "tap":
+                if (arg == null) Host.Tap();
+                else
+                {
+                    GameObject target = GameObject.Find(arg);
+                    if (target == null) return "no object " + arg + "\n";
+                    Host.Tap(ScreenPoint(target));
+                }
+                return null;
+            case "press":
+                Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == arg);
+                if (button == null) return "no button " + arg + "\n";
+                if (!button.interactable) return "button " + arg + " is not interactable\n";
+                button.onClick.Invoke();
+                Host.Step();
+                return null;
+            case "key":
+                Host.Key((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+                return null;
+            case "wait":
+                Host.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+                return null;
+            case "load":
+                Host.LoadScene(int.Parse(arg));
+                Host.Step();
+                return null;
+            case "show":
+                return Show();
+            default:
+                return "unknown command " + parts[0] + "\n";
+        }
+    }
+
+    /// <summary>The "screen": the scene's build index and each active text with its value.</summary>
+    public static string Show()
+    {
+        string s = "scene " + Host.ActiveScene + "\n";
+        foreach (TMP_Text t in UnityEngine.Object.FindObjectsOfType<TMP_Text>())
+            s += "  " + t.name + ": " + t.text + "\n";
+        foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
+            s += "  " + t.name + ": " + t.text + "\n";
+        return s;
+    }
+
+    /// <summary>Where a touch hits the object: the centre of its rectangle on the screen, else of the object as the camera sees it.</summary>
+    public static Vector2 ScreenPoint(GameObject target)
+    {
+        if (target.transform is RectTransform rt) return rt.ScreenRect.center;
+        Camera cam = Camera.main;
+        return cam != null ? (Vector2)cam.WorldToScreenPoint(target.transform.position) : (Vector2)target.transform.position;
+    }
+}
