@@ -139,7 +139,7 @@ public class Idle_HouseController : MonoBehaviour
                 I2.Loc.LocalizationManager.GetTranslation("house_not_available_desc") +
                     " " +
                     stagesToUnlock.ToString() +
-                    "!"
+                    "!", true
             );
         }
 

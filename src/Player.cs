@@ -1290,7 +1290,7 @@ public class Player : Actor
         }
         else
         {
-            SpawnParticle("eJumpR");
+            SpawnParticle("eJump");
         }
 
         //Camera Shake

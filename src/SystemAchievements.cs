@@ -167,7 +167,7 @@ public class SystemAchievements : MonoBehaviour
         }
         if (number == 8)
         {
-            ReportAchievement("YOUR_ACHIEVEMENT_ID_10");
+            ReportAchievement("YOUR_ACHIEVEMENT_ID_08");
         }
         if (number == 9)
         {
