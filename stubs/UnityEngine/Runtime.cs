@@ -1,4 +1,4 @@
-// Stand-in for Unity's runtime services: Time, Input, Application, Screen, Debug, yield instructions, attributes, scenes.
+// Stand-in for Unity's runtime services: Time, Application, Screen, Debug, yield instructions, attributes, scenes, UnityEvent.
 using System;
 using System.Collections;
 using System.Collections.Generic;
