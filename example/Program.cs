@@ -50,7 +50,7 @@ public static class Program
             case "press":
                 Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == arg);
                 if (button == null) return "no button " + arg + "\n";
-                if (!button.interactable) return "button " + arg + " is not interactable\n";
+                if (!button.IsInteractable()) return "button " + arg + " is not interactable\n";
                 button.onClick.Invoke();
                 Host.Step();
                 return null;
@@ -75,12 +75,15 @@ public static class Program
     public static string Show()
     {
         string s = "scene " + Host.ActiveScene + "\n";
-        foreach (TMP_Text t in UnityEngine.Object.FindObjectsOfType<TMP_Text>())
+        foreach (TMP_Text t in UnityEngine.Object.FindObjectsOfType<TMP_Text>().Where(Visible))
             s += "  " + t.name + ": " + t.text + "\n";
-        foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
+        foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>().Where(Visible))
             s += "  " + t.name + ": " + t.text + "\n";
         return s;
     }
+
+    // A text inside a window that is faded out (CanvasGroup alpha 0) is not on the screen.
+    static bool Visible(Graphic g) => g.GetComponentsInParent<CanvasGroup>().All(group => group.alpha > 0f);
 
     /// <summary>Where a touch hits the object: the centre of its rectangle on the screen, else of the object as the camera sees it.</summary>
     public static Vector2 ScreenPoint(GameObject target)

@@ -82,11 +82,8 @@ public class Level_UI_Window_Revive : MonoBehaviour
         Invoke("StartTimer", 0.8f);
 
         //If player has enough carrots to continue, set the button as interactable
-        if(savingScript.carrots > savingScript.revivePrice[level_Manager.levelNumber] * reviveTries)
+        if(savingScript.carrots >= savingScript.revivePrice[level_Manager.levelNumber] * reviveTries)
         {
-            // The comparison is strictly greater, so a player holding exactly the price cannot
-            // pay. Example: price 10, multiplier 3, so 30 carrots keep the button disabled and 31
-            // enable it.
             button_reviveCarrots.interactable = true;
         }
         else //Otherwise don't allow the player to press it

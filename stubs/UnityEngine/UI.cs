@@ -92,7 +92,17 @@ namespace UnityEngine.UI
         public bool interactable = true;
         public Graphic targetGraphic;
         public Image image => targetGraphic as Image ?? GetComponent<Image>();
-        public bool IsInteractable() => interactable;
+        // As Unity: a CanvasGroup that is not interactable switches off the selectables under it.
+        public bool IsInteractable()
+        {
+            if (!interactable) return false;
+            foreach (CanvasGroup group in GetComponentsInParent<CanvasGroup>())
+            {
+                if (!group.interactable) return false;
+                if (group.ignoreParentGroups) break;
+            }
+            return true;
+        }
         public virtual void Select() { }
     }
 
