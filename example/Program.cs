@@ -50,8 +50,10 @@ public static class Program
             case "press":
                 Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == arg);
                 if (button == null) return "no button " + arg + "\n";
-                if (!button.interactable) return "button " + arg + " is not interactable\n";
-                button.onClick.Invoke();
+                if (!button.IsInteractable()) return "button " + arg + " is not interactable\n";
+                // As Unity's event system: an exception in a click handler is logged and the game goes on.
+                try { button.onClick.Invoke(); }
+                catch (Exception e) when (!(e is Host.QuitException) && !Host.ThrowErrors) { Debug.LogException(e); }
                 Host.Step();
                 return null;
             case "key":
@@ -71,14 +73,13 @@ public static class Program
         }
     }
 
-    /// <summary>The "screen": the scene's build index and each active text with its value.</summary>
+    /// <summary>The "screen": the scene's build index and each active text with its value, leaving out those a CanvasGroup fades out.</summary>
     public static string Show()
     {
         string s = "scene " + Host.ActiveScene + "\n";
-        foreach (TMP_Text t in UnityEngine.Object.FindObjectsOfType<TMP_Text>())
-            s += "  " + t.name + ": " + t.text + "\n";
-        foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
-            s += "  " + t.name + ": " + t.text + "\n";
+        foreach (Graphic t in UnityEngine.Object.FindObjectsOfType<Graphic>().Where(g => g is TMP_Text || g is Text))
+            if (t.GetComponentsInParent<CanvasGroup>().All(g => g.alpha > 0))
+                s += "  " + t.name + ": " + (t is TMP_Text tmp ? tmp.text : ((Text)t).text) + "\n";
         return s;
     }
 

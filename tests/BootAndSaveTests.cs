@@ -42,10 +42,8 @@ public class BootAndSaveTests : GameTest
         s.crownsUnlocked[1] = 1; s.unlockedLocks[1] = 1; s.bezierProgress = 0.25f;
         s.SaveAllData();
 
-        NewRun();
+        NewRun(); // the village's Start loads the save
         s = SavingScript.instance;
-        Assert.Equal(0, s.carrots);
-        s.LoadAllData();
         Assert.Equal(12, s.carrots);
         Assert.Equal(5, s.coins);
         Assert.Equal(2, s.completedLvls);
@@ -86,7 +84,6 @@ public class BootAndSaveTests : GameTest
         SaveSystem.SaveToDisk();
 
         NewRun();
-        SavingScript.instance.LoadAllData();
         Assert.InRange(SavingScript.instance.timerGift, 4997 - 3600 - 2, 4998 - 3600);
     }
 
@@ -110,8 +107,6 @@ public class BootAndSaveTests : GameTest
         SavingScript.instance.sfxMuted = 0;
         SavingScript.instance.SaveAllData();
         NewRun();
-        Assert.False(RuntimeManager.IsMuted("bus:/MUSIC"));
-        SavingScript.instance.LoadAllData();
         Assert.True(RuntimeManager.IsMuted("bus:/MUSIC"));
         Assert.False(RuntimeManager.IsMuted("bus:/SFX"));
     }

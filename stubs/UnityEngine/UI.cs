@@ -92,7 +92,19 @@ namespace UnityEngine.UI
         public bool interactable = true;
         public Graphic targetGraphic;
         public Image image => targetGraphic as Image ?? GetComponent<Image>();
-        public bool IsInteractable() => interactable;
+        // As Unity: a CanvasGroup above that is not interactable (up to one ignoring its parents) makes it not interactable.
+        public bool IsInteractable()
+        {
+            if (!interactable) return false;
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                CanvasGroup g = t.GetComponent<CanvasGroup>();
+                if (g == null) continue;
+                if (g.enabled && !g.interactable) return false;
+                if (g.ignoreParentGroups) break;
+            }
+            return true;
+        }
         public virtual void Select() { }
     }
 
