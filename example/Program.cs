@@ -51,7 +51,9 @@ public static class Program
                 Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == arg);
                 if (button == null) return "no button " + arg + "\n";
                 if (!button.IsInteractable()) return "button " + arg + " is not interactable\n";
-                button.onClick.Invoke();
+                // As Unity's event system: an exception in a click handler is logged and the game goes on.
+                try { button.onClick.Invoke(); }
+                catch (Exception e) when (!(e is Host.QuitException) && !Host.ThrowErrors) { Debug.LogException(e); }
                 Host.Step();
                 return null;
             case "key":
@@ -71,7 +73,7 @@ public static class Program
         }
     }
 
-    /// <summary>The "screen": the scene's build index and each active text with its value.</summary>
+    /// <summary>The "screen": the scene's build index and each active text with its value, leaving out those a CanvasGroup fades out.</summary>
     public static string Show()
     {
         string s = "scene " + Host.ActiveScene + "\n";
