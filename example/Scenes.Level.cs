@@ -114,6 +114,7 @@ public static partial class Scenes
         Host.Prefab(manager.prefab_fireball);
 
         BuildLevelCanvas();
+        LevelExtras(level, player, camera, manager);
     }
 
     // The level's canvas: the HUD and the pause, revive, game-over, victory and tap-to-start windows.

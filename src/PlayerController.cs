@@ -411,7 +411,10 @@ public class PlayerController : MonoBehaviour
         }
         if (collision.gameObject.CompareTag("Portal") && !gameOver)
         {
-            portalCollisionEvent();
+            if (portalCollisionEvent != null)
+            {
+                portalCollisionEvent();
+            }
         }
         if (collision.gameObject.CompareTag("Key") && !gameOver)
         {
