@@ -66,6 +66,14 @@ public static class Program
                 Host.LoadScene(int.Parse(arg));
                 Host.Step();
                 return null;
+            case "event":
+                // An animation event: the clip on object NAME calls METHOD on its scripts.
+                string[] ev = (arg ?? "").Split(' ');
+                GameObject owner = ev.Length == 2 ? GameObject.Find(ev[0]) : null;
+                if (owner == null) return "no object " + ev[0] + "\n";
+                owner.SendMessage(ev[1]);
+                Host.Step();
+                return null;
             case "show":
                 return Show();
             default:
