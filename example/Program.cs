@@ -62,6 +62,13 @@ public static class Program
             case "wait":
                 Host.Run(float.Parse(arg, CultureInfo.InvariantCulture));
                 return null;
+            case "pause":
+                // The player leaves for another app for SECONDS of real time (the save's clock is the real one) and comes back.
+                Host.Pause(true);
+                System.Threading.Thread.Sleep(TimeSpan.FromSeconds(double.Parse(arg, CultureInfo.InvariantCulture)));
+                Host.Pause(false);
+                Host.Step();
+                return null;
             case "load":
                 Host.LoadScene(int.Parse(arg));
                 Host.Step();

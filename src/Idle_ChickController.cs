@@ -142,7 +142,7 @@ public class Idle_ChickController : MonoBehaviour
     {
         heart.SetActive(true);
         anim_heart.Play("HeartSpawn");
-        Invoke("HeartAnim", 1f);
+        Invoke("HideHeart", 1f);
     }
     void HideHeart()
     {

@@ -52,21 +52,20 @@ public class Idle_Controller : MonoBehaviour
     {
         // The short delay lets saved chicks finish Load before queued ones appear.
         yield return new WaitForSeconds(0.2f);
-        for (int i = 0; i < SavingScript.instance.chicksInQueue; i++)
+        for (int i = 0, queued = SavingScript.instance.chicksInQueue; i < queued; i++)
         {
             GameObject chick = Instantiate(prefab_chick, new Vector2(UnityEngine.Random.Range(-25, 25), UnityEngine.Random.Range(-25, 25)), Quaternion.identity);
             chicks.Add(chick.GetComponent<Idle_ChickController>());
             chicks[i + chicksPopulationOnStart].idx = i + chicksPopulationOnStart;
             chicks[i + chicksPopulationOnStart].GetComponent<SpriteRenderer>().sortingOrder = chicks[i + chicksPopulationOnStart].idx;
             chicks[i + chicksPopulationOnStart].spawnedFromSky = true;
-            // Each spawn is counted immediately, so the UI shows the population growing one chick
-            // at a time.
+            // Each spawn is counted immediately and leaves the queue, so the UI shows the population
+            // growing one chick at a time and a save made mid-drop counts every chick once.
             SavingScript.instance.chicks++;
+            SavingScript.instance.chicksInQueue--;
             idle_UI.UpdateTexts();
             yield return new WaitForSeconds(1.2f);
         }
-        // The queue is cleared only after the loop finishes, so all queued chicks spawn before it
-        // empties.
         SavingScript.instance.chicksInQueue = 0;
         Invoke("AssignChicksToBuildings", 1f);
     }

@@ -187,8 +187,8 @@ public class Idle_HouseController : MonoBehaviour
     }
 
     /// <summary>
-    /// Called from Load for houses saved with lvl &gt; 0. It also counts toward buildedHouses, so
-    /// loading must run once per session or that count is inflated.
+    /// Called from Load for houses saved with lvl &gt; 0. It also counts toward buildedHouses, which
+    /// SavingScript.LoadAllData resets before the houses load.
     /// </summary>
     public void ActivateBuildingOnStart()
     {
@@ -326,9 +326,9 @@ public class Idle_HouseController : MonoBehaviour
 
             savingScript.coins -= upgrade_price;
 
-            idle_Controller.CountMaxChicks();
-
             UpdateTexts();
+
+            idle_Controller.CountMaxChicks();
 
             idle_Controller.AssignChicksToBuildings();
 

@@ -373,7 +373,7 @@ public class Idle_UI : MonoBehaviour
 
         while (!adsController.IsAnyRewardedLoaded())
         {
-            button_buyfoodAD.interactable = true;
+            button_buyfoodAD.interactable = false;
 
             yield return wait;
         }

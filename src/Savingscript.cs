@@ -349,6 +349,8 @@ public class SavingScript : MonoBehaviour
 
     public void LoadAllData()
     {
+        // Each built house counts itself again as it loads.
+        buildedHouses = 0;
         if (loadAllDataEvent != null)
             loadAllDataEvent();
 

@@ -212,6 +212,9 @@ namespace UnityEngine
         static void Integrate(Rigidbody2D rb, float dt)
         {
             if (!rb.isKinematic) rb.velocity.y += gravity.y * rb.gravityScale * dt;
+            // A frozen axis keeps no speed, as in Unity.
+            if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) rb.velocity.x = 0f;
+            if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) rb.velocity.y = 0f;
             float dx = (rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0 ? 0f : rb.velocity.x * dt;
             float dy = (rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0 ? 0f : rb.velocity.y * dt;
             if (!rb.isKinematic)
