@@ -35,7 +35,7 @@ public static partial class Scenes
         bobbing.moving = true;
         mover.endPoint_1 = new Vector3(0, 2);
         mover.endPoint_2 = new Vector3(0, -2);
-        Serialized(mover, ("speed", 8f), ("sprite", bobbing.gameObject));
+        Set(mover, ("speed", 8f), ("sprite", bobbing.gameObject));
         Pickup<Level_Collectibles_Coin>("Coin", new Vector2(-24, 8), collectible);
         Pickup<Level_Collectibles_Star>("Star", new Vector2(-56, 8), collectible);
         // One crown for each of the first 28 levels, as many as the save keeps.
@@ -53,7 +53,7 @@ public static partial class Scenes
         Box("Spikes", new Vector2(-246, -14), new Vector2(8, 4), 0, true).gameObject.AddComponent<Level_KillPlayer>();
         BoxCollider2D flag = Box("FinishFlag", new Vector2(-320, 0), new Vector2(8, 32), 0, true);
         flag.gameObject.AddComponent<Animator>();
-        Serialized(flag.gameObject.AddComponent<Level_FinishFlag>(),
+        Set(flag.gameObject.AddComponent<Level_FinishFlag>(),
             ("firework_0", Firework(flag.transform)), ("firework_1", Firework(flag.transform)), ("firework_2", Firework(flag.transform)));
 
         // ---- the bunny ----
@@ -129,7 +129,7 @@ public static partial class Scenes
         GameObject stars = Animated("Panel_Stars", t), texts = Animated("Panel_Texts", t);
         TextMeshProUGUI timer = Label("text_timer", t);
         timer.gameObject.AddComponent<Animator>();
-        Serialized(ui.panel_hud.AddComponent<Level_HUD>(), ("panel_stars", stars), ("panel_texts", texts),
+        Set(ui.panel_hud.AddComponent<Level_HUD>(), ("panel_stars", stars), ("panel_texts", texts),
             ("star_l", Animated("Star_L", stars.transform)), ("star_m", Animated("Star_M", stars.transform)), ("star_r", Animated("Star_R", stars.transform)),
             ("text_carrots", Label("text_carrots", texts.transform)), ("text_coins", Label("text_coins", texts.transform)),
             ("text_chicks", Label("text_chicks", texts.transform)), ("text_timer", timer));
@@ -144,7 +144,7 @@ public static partial class Scenes
         t = ui.panel_revive.transform;
         Label("Text_Title", t, "CONTINUE?");
         Level_UI_Window_Revive revive = ui.panel_revive.AddComponent<Level_UI_Window_Revive>();
-        Serialized(revive, ("text_continuePrice", Label("text_continuePrice", t)), ("text_carrots", Label("text_carrots", t)),
+        Set(revive, ("text_continuePrice", Label("text_continuePrice", t)), ("text_carrots", Label("text_carrots", t)),
             ("slider_time", Ui("Slider_Time", t).AddComponent<Slider>()),
             ("button_reviveCarrots", Btn("Button_ReviveCarrots", t, revive.ReviveByCarrots)),
             ("button_reviveADS", Btn("Button_ReviveADS", t, revive.ButtonReviveAD)));
@@ -157,7 +157,7 @@ public static partial class Scenes
         Btn("Button_Home", t, gameOver.Home);
         Btn("Button_Village", t, gameOver.Idle);
         Button doubler = Btn("Button_CarrotsDoubler", t, gameOver.CarrotsDoubler), other = Btn("Button_OtherIAP", t, gameOver.OtherIAP);
-        Serialized(gameOver, ("noAdsButton", Btn("Button_NoAds", t, gameOver.NoADS).gameObject),
+        Set(gameOver, ("noAdsButton", Btn("Button_NoAds", t, gameOver.NoADS).gameObject),
             ("carrotsDoublerButton", doubler.gameObject), ("otheriAPButton", other.gameObject),
             ("text_carrotsDoublerPrice", Label("text_carrotsDoublerPrice", doubler.transform)), ("text_otheriAPPrice", Label("text_otheriAPPrice", other.transform)));
 
@@ -169,7 +169,7 @@ public static partial class Scenes
         Label("Text_best", t, "BEST:");
         victory.timer_best_badge = Ui("Timer_Best_Badge", t);
         Label("text_badge", victory.timer_best_badge.transform, "NEW!");
-        Serialized(victory, ("star_l", Animated("Star_L", t)), ("star_m", Animated("Star_M", t)), ("star_r", Animated("Star_R", t)),
+        Set(victory, ("star_l", Animated("Star_L", t)), ("star_m", Animated("Star_M", t)), ("star_r", Animated("Star_R", t)),
             ("x2ADButton", Btn("Button_X2_AD", t, victory.X2CarrotsbyAD)),
             ("text_carrots", Label("text_carrots", t)), ("text_chicks", Label("text_chicks", t)), ("text_coins", Label("text_coins", t)),
             ("text_timer", Label("text_timer", t)), ("text_timer_best", Label("text_timer_best", t)));
@@ -255,10 +255,4 @@ public static partial class Scenes
         return button;
     }
 
-    // Sets [SerializeField] private fields, as the inspector does.
-    static void Serialized(Object target, params (string field, object value)[] fields)
-    {
-        foreach (var (field, value) in fields)
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-    }
 }

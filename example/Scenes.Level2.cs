@@ -28,8 +28,8 @@ public static partial class Scenes
             case 2:
                 // Both portals face left (scale x 1): the bunny comes out of the exit running left.
                 GameObject entry = Trigger("Portal", new Vector2(40, 8), new Vector2(8, 16)), exit = Trigger("Portal_Exit", new Vector2(-140, 8), new Vector2(8, 16));
-                Serialized(entry.AddComponent<PortalController>(), ("secondPortal", exit));
-                Serialized(exit.AddComponent<PortalController>(), ("secondPortal", entry));
+                Set(entry.AddComponent<PortalController>(), ("secondPortal", exit));
+                Set(exit.AddComponent<PortalController>(), ("secondPortal", entry));
                 break;
             case 3:
                 // The lever points left; the bunny running right flips it and the door ahead opens.
@@ -57,26 +57,26 @@ public static partial class Scenes
             case 6:
                 // The cannon fires left along the bunny's way; the fireballs go out at a wall of "Floor" behind the spawn point.
                 manager.prefab_fireball.GetComponent<CircleCollider2D>().radius = 3;
-                Serialized(Add<Animator>("Cannon", null, new Vector3(72, 0)).gameObject.AddComponent<Level_Canon>(), ("direction", -1), ("coolDown", 1f));
+                Set(Add<Animator>("Cannon", null, new Vector3(72, 0)).gameObject.AddComponent<Level_Canon>(), ("direction", -1), ("coolDown", 1f));
                 Box("Wall_Fireball", new Vector2(-16, 16), new Vector2(8, 32), solid).tag = "Floor";
                 break;
             case 7:
                 Level_FireWheel wheel = Add<Level_FireWheel>("FireWheel", null, new Vector3(48, 8));
-                Serialized(wheel, ("rotationDir", 1), ("rotationSpeed", 90f));
+                Set(wheel, ("rotationDir", 1), ("rotationSpeed", 90f));
                 wheel.fireballs = new List<GameObject> { WheelFireball(new Vector2(48, 8)), WheelFireball(new Vector2(48, 24)) };
                 break;
             case 8:
                 GameObject window = Panel("Panel_Tutorial", canvas, false);
                 window.AddComponent<Tutorial_Window>();
                 Label("Text_Tutorial", window.transform, "TAP TO JUMP");
-                Serialized(Box("TutorialSign", new Vector2(24, 8), new Vector2(8, 16), 0, true).gameObject.AddComponent<Tutorial_sign>(), ("windowToShow", window));
+                Set(Box("TutorialSign", new Vector2(24, 8), new Vector2(8, 16), 0, true).gameObject.AddComponent<Tutorial_sign>(), ("windowToShow", window));
                 break;
             case 9:
                 // The boss chases from the first tap but shows (and kills) only once the castle dialogue spawns it.
                 Lengthen(400);
                 GameObject body = Boss1(400);
                 body.SetActive(false);
-                Serialized(Box("Castle_1", new Vector2(40, 16), new Vector2(8, 32), 0, true).gameObject.AddComponent<CutScene_lvl_1_castle>(), ("boss", body));
+                Set(Box("Castle_1", new Vector2(40, 16), new Vector2(8, 32), 0, true).gameObject.AddComponent<CutScene_lvl_1_castle>(), ("boss", body));
                 Dialogue<DialogueControllerBoss1>(canvas, 2);
                 break;
             case 41:
@@ -90,7 +90,7 @@ public static partial class Scenes
                 GameObject boss3 = Make("Boss_3", null, new Vector3(300, 16));
                 boss3.AddComponent<SpriteRenderer>();
                 boss3.SetActive(false);
-                Serialized(Box("Castle_3", new Vector2(40, 16), new Vector2(8, 32), 0, true).gameObject.AddComponent<CutScene_lvl_3_castle>(), ("boss", boss3));
+                Set(Box("Castle_3", new Vector2(40, 16), new Vector2(8, 32), 0, true).gameObject.AddComponent<CutScene_lvl_3_castle>(), ("boss", boss3));
                 Dialogue<DialogueControllerBoss3>(canvas, 2);
                 break;
             case 50:
@@ -151,7 +151,7 @@ public static partial class Scenes
         GameObject speaker = Ui("Image_Speaker", panel.transform);
         speaker.AddComponent<Image>();
         T dialogue = panel.AddComponent<T>();
-        Serialized(dialogue, ("go_image_speaker", speaker), ("text_dialogue", Label("text_dialogue", panel.transform)),
+        Set(dialogue, ("go_image_speaker", speaker), ("text_dialogue", Label("text_dialogue", panel.transform)),
             ("sprites_speaker", Enumerable.Range(0, speakers).Select(i => Sprite.Blank("speaker_" + i)).ToList()));
         return dialogue;
     }
@@ -167,7 +167,7 @@ public static partial class Scenes
         body.gameObject.AddComponent<Rigidbody2D>().isKinematic = true;
         body.gameObject.AddComponent<WormEnemy>().solid_layer = 1 << solid;
         Cutscene_lvl_2_castle cutscene = Box("Castle_2", new Vector2(40, 16), new Vector2(8, 32), 0, true).gameObject.AddComponent<Cutscene_lvl_2_castle>();
-        Serialized(cutscene, ("boss", body.gameObject));
+        Set(cutscene, ("boss", body.gameObject));
         cutscene.doors = doors.gameObject;
         cutscene.hud_fight = Animated("Hud_Fight", canvas);
         cutscene.sprite_door_open = Sprite.Blank("door_open");
@@ -189,7 +189,7 @@ public static partial class Scenes
         doors.gameObject.AddComponent<SpriteRenderer>();
         CutScene_lvl_4_castle cutscene = Box("Castle_4", new Vector2(40, 16), new Vector2(8, 32), 0, true).gameObject.AddComponent<CutScene_lvl_4_castle>();
         GameObject hud = Animated("Hud_Fight", canvas);
-        Serialized(cutscene, ("hud_fight", hud), ("doors", doors.gameObject));
+        Set(cutscene, ("hud_fight", hud), ("doors", doors.gameObject));
         cutscene.sprite_door_open = Sprite.Blank("door_open");
         Box("Boss_4Trigger", new Vector2(480, 32), new Vector2(8, 64), 0, true).gameObject.AddComponent<Boss_4Trigger>();
 
@@ -204,7 +204,7 @@ public static partial class Scenes
         boss.animator = box.gameObject.AddComponent<Animator>();
         boss.idleAnimName = "Boss4_Idle";
         boss.dieAnimName = "Boss4_Die";
-        Serialized(boss, ("myCollider", box)); // Boss_4's own Awake skips Actor's, which would find it
+        Set(boss, ("myCollider", box)); // Boss_4's own Awake skips Actor's, which would find it
         Slider bar = Ui("Slider_BossHealth", hud.transform).AddComponent<Slider>();
         bar.maxValue = health.maxHealth;
         bar.value = health.health;
@@ -220,7 +220,7 @@ public static partial class Scenes
         DialogueControllerBoss4 dialogue = Dialogue<DialogueControllerBoss4>(canvas, 2);
         GameObject speaker2 = Ui("Image_Speaker_2", dialogue.transform);
         speaker2.AddComponent<Image>();
-        Serialized(dialogue, ("go_image_speaker_2", speaker2), ("lavaSpeed", 10f), ("cameraSpeed", 60f),
+        Set(dialogue, ("go_image_speaker_2", speaker2), ("lavaSpeed", 10f), ("cameraSpeed", 60f),
             ("lavaTarget", Make("LavaTarget", null, new Vector3(715, -101))), ("lavaObject", lava.gameObject),
             ("cameraObject", camera.gameObject), ("cameraTarget", Make("CameraTarget", null, new Vector3(90, 200))), ("player", player.gameObject));
     }
@@ -268,7 +268,7 @@ public static partial class Scenes
         GameObject panel = Ui("Panel_Debug", canvas);
         DebugFunctions debug = panel.AddComponent<DebugFunctions>();
         debug.text_completed_lvls = Label("text_completed_lvls", panel.transform);
-        for (int i = 0; i < 6; i++) Serialized(debug, ("text_unlocked_lock_" + i, Label("text_unlocked_lock_" + i, panel.transform)));
+        for (int i = 0; i < 6; i++) Set(debug, ("text_unlocked_lock_" + i, Label("text_unlocked_lock_" + i, panel.transform)));
         Btn("Button_CompleteLvl", panel.transform, debug.CompleteLvl);
         Btn("Button_UnlockLock_1", panel.transform, () => debug.UnlockLock(1));
         Btn("Button_Admob", panel.transform, debug.SetAdmobActive);

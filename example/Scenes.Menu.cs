@@ -41,7 +41,7 @@ public static partial class Scenes
         }
         GameObject background = MenuImage("Background", 960, 540);
         GameObject rotating = MenuImage("Background_rotating", 960, 540, false);
-        MenuKit.Set(rotating.AddComponent<BackgroundRotation>(), ("speed", 1f));
+        Set(rotating.AddComponent<BackgroundRotation>(), ("speed", 1f));
         GameObject chickShadow = MenuImage("Chick_shadow", 960, 300);
         GameObject logo = MenuImage("Logo", 960, 800, false);
         GameObject tap = MenuKit.Text("Text_tapToStart", titlePanel.transform, "TAP TO START", 960, 150).gameObject;
@@ -50,7 +50,7 @@ public static partial class Scenes
         GameObject bunnyImage = MenuImage("Bunny_image", 960, -160);
         bunnyImage.transform.SetParent(bunny.transform, true);
         bunnyImage.AddComponent<Animator>();
-        MenuKit.Set(bunny.AddComponent<BunnyMenuController>(), ("image", bunnyImage), ("speed", 5f),
+        Set(bunny.AddComponent<BunnyMenuController>(), ("image", bunnyImage), ("speed", 5f),
             ("origPos", new Vector2(0, -700)), ("endPos", new Vector2(0, -200)));
         bunny.SetActive(false);
         GameObject TitleChick(string name, float x)
@@ -58,14 +58,14 @@ public static partial class Scenes
             GameObject c = MenuKit.Ui(name, titlePanel.transform, 960, 540);
             GameObject image = MenuImage(name + "_image", 960 + x, -60);
             image.transform.SetParent(c.transform, true);
-            MenuKit.Set(c.AddComponent<ChickMenuController>(), ("image", image), ("origPos", new Vector2(x, -600)), ("endPos", new Vector2(x, -100)));
+            Set(c.AddComponent<ChickMenuController>(), ("image", image), ("origPos", new Vector2(x, -600)), ("endPos", new Vector2(x, -100)));
             return c;
         }
         List<GameObject> carrots = new List<GameObject>();
         for (int i = 0; i < 2; i++)
         {
             GameObject carrot = MenuImage("Carrot_" + i, 300 + 1320 * i, 1200);
-            MenuKit.Set(carrot.AddComponent<MenuObjectMovement>(), ("origPos", new Vector2(-660 + 1320 * i, 660)),
+            Set(carrot.AddComponent<MenuObjectMovement>(), ("origPos", new Vector2(-660 + 1320 * i, 660)),
                 ("endPos", new Vector2(-660 + 1320 * i, 300)), ("idlePos1", new Vector2(-660 + 1320 * i, 290)), ("idlePos2", new Vector2(-660 + 1320 * i, 310)));
             carrots.Add(carrot);
         }
@@ -75,7 +75,7 @@ public static partial class Scenes
         mosaic.AddComponent<Image>();
         mosaic.AddComponent<Animator>();
         mosaic.SetActive(false);
-        MenuKit.Set(title, ("idleScreen", panelIdle), ("animationParent", titlePanel), ("logo", logo), ("tapToStart", tap),
+        Set(title, ("idleScreen", panelIdle), ("animationParent", titlePanel), ("logo", logo), ("tapToStart", tap),
             ("background", background), ("background_rotating", rotating),
             ("border_top", MenuImage("Border_top", 960, 1040, false)), ("border_bottom", MenuImage("Border_bottom", 960, 40, false)),
             ("bunny", bunny), ("chick_fly_l", TitleChick("Chick_l", -300)), ("chick_fly_m", TitleChick("Chick_m", 0)),
@@ -91,7 +91,7 @@ public static partial class Scenes
         cameraMovement.swipeSpeed = 5f;
         cameraMovement.cameraOffsetLEFT = -450f;
         cameraMovement.cameraOffsetRIGHT = 450f;
-        MenuKit.Set(cameraMovement, ("instantSpeed", 300f));
+        Set(cameraMovement, ("instantSpeed", 300f));
     }
 
     // The intro cutscene: nine scenes shown in turn, the speakers' portraits and lines, Skip.
@@ -146,9 +146,9 @@ public static partial class Scenes
         BoxCollider2D checkBox = check.AddComponent<BoxCollider2D>();
         checkBox.isTrigger = true; checkBox.size = new Vector2(6, 1);
         check.AddComponent<CutsceneChickGroundCheck>().floor = floor;
-        MenuKit.Set(chick.AddComponent<CutsceneChickController>(), ("move_speed", 10f), ("fly_height", 30f));
+        Set(chick.AddComponent<CutsceneChickController>(), ("move_speed", 10f), ("fly_height", 30f));
 
-        MenuKit.Set(intro, ("canvas", canvas), ("blackBars", bars), ("go_image_speaker_left", left), ("go_image_speaker_right", right),
+        Set(intro, ("canvas", canvas), ("blackBars", bars), ("go_image_speaker_left", left), ("go_image_speaker_right", right),
             ("scene_8_bunny", bunny), ("scene_8_bunnyParticle", dust), ("scene_7_background", background7), ("scene_8_chick_mom", mom),
             ("text_dialogue_left", textLeft), ("text_dialogue_right", textRight),
             ("sprites_speaker_left", new List<Sprite> { Sprite.Blank("bunny_happy"), Sprite.Blank("bunny_wonder"), Sprite.Blank("bunny_scared") }),
@@ -199,7 +199,7 @@ public static partial class Scenes
                 return star;
             }
             waypoint.star_l = Star("Star_l", -5); waypoint.star_m = Star("Star_m", 0); waypoint.star_r = Star("Star_r", 5);
-            MenuKit.Set(waypoint, ("text_lvlNumber", MenuKit.WorldText("Text_lvlNumber_" + i, marker.transform)),
+            Set(waypoint, ("text_lvlNumber", MenuKit.WorldText("Text_lvlNumber_" + i, marker.transform)),
                 ("star_empty", Sprite.Blank("star_empty")), ("starfull", Sprite.Blank("star_full")));
         }
 
@@ -213,7 +213,7 @@ public static partial class Scenes
         GameObject dust = Make("Dust", bunny.transform);
         dust.AddComponent<ParticleSystem>();
         MenuKit.SkinSprite("Sprite", bunny.transform, Vector3.zero).AddComponent<Animator>();
-        MenuKit.Set(bunny.AddComponent<Menu_BunnyController>(), ("particle_object", dust));
+        Set(bunny.AddComponent<Menu_BunnyController>(), ("particle_object", dust));
         cameraMovement.bunny = bunny;
 
         // The map's screen (counters and a row of buttons), then the windows over it.
@@ -278,7 +278,7 @@ public static partial class Scenes
         MenuKit.BuildReward(canvas);
         MenuKit.MessageWindow(canvas);
 
-        MenuKit.Set(map, ("curveObject", curve), ("bunny", bunny), ("window_unlock", unlock.gameObject), ("prefab_chick_icon", Host.Prefab(icon)),
+        Set(map, ("curveObject", curve), ("bunny", bunny), ("window_unlock", unlock.gameObject), ("prefab_chick_icon", Host.Prefab(icon)),
             ("panel_levelSelect", panel), ("text_coins", MenuKit.Text("Text_coins", panel.transform, "", 1500, 1030)),
             ("text_stars", MenuKit.Text("Text_stars", panel.transform, "", 1700, 1030)),
             ("text_chicksInQueue", MenuKit.Text("Text_chicksInQueue", home.transform, "", 100, 900)));
@@ -332,20 +332,6 @@ public static partial class Scenes
     /// <summary>The builders' own tools.</summary>
     static class MenuKit
     {
-        /// <summary>Sets fields by name, public or private, as the editor's inspector does.</summary>
-        public static T Set<T>(T target, params (string field, object value)[] fields)
-        {
-            foreach (var (name, value) in fields)
-            {
-                FieldInfo f = null;
-                for (Type t = target.GetType(); f == null && t != null; t = t.BaseType)
-                    f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f == null) throw new ArgumentException(target.GetType().Name + " has no field " + name);
-                f.SetValue(target, value);
-            }
-            return target;
-        }
-
         /// <summary>A UI object at a screen point.</summary>
         public static GameObject Ui(string name, Transform parent, float x = 960, float y = 540)
         {

@@ -47,12 +47,12 @@ public static partial class Scenes
         Idle_UI idleUI = Add<Idle_UI>("Idle_UI");
         GameObject top = MenuKit.Ui("Panel_uiTop", panelIdle.transform);
         Idle_PanelNewBuilding newBuilding = MenuKit.Window<Idle_PanelNewBuilding>("Panel_newBuilding", panelIdle.transform, false);
-        MenuKit.Set(newBuilding, ("text_button_buy", MenuKit.Text("Text_buy_price", newBuilding.transform)),
+        Set(newBuilding, ("text_button_buy", MenuKit.Text("Text_buy_price", newBuilding.transform)),
             ("text_upgrade_chicks", MenuKit.Text("Text_new_chicks", newBuilding.transform)),
             ("text_upgrade_diamonds", MenuKit.Text("Text_new_carrots", newBuilding.transform)));
         MenuKit.Button("Button_BuyBuilding", newBuilding.transform, newBuilding.Button_BuyBuilding, 960, 400);
         MenuKit.Button("Button_NewBuildingExit", newBuilding.transform, newBuilding.Exit, 1300, 800);
-        MenuKit.Set(idleUI, ("text_coins", MenuKit.Text("Text_coins", top.transform, "", 200, 1030)),
+        Set(idleUI, ("text_coins", MenuKit.Text("Text_coins", top.transform, "", 200, 1030)),
             ("text_chicks", MenuKit.Text("Text_chicks", top.transform, "", 500, 1030)),
             ("text_carrots", MenuKit.Text("Text_carrots", top.transform, "", 800, 1030)),
             ("button_buyfoodAD", MenuKit.Button("Button_buyFoodAD", panelIdle.transform, food.RefillByAD, 1800, 300)));
@@ -94,11 +94,11 @@ public static partial class Scenes
         BoxCollider2D checkBox = check.AddComponent<BoxCollider2D>();
         checkBox.isTrigger = true; checkBox.size = new Vector2(6, 1);
         check.AddComponent<Idle_ChickGroundCheck>();
-        MenuKit.Set(chick.AddComponent<Idle_ChickController>(), ("heart", heart), ("move_speed", 10f), ("fly_height", 30f));
+        Set(chick.AddComponent<Idle_ChickController>(), ("heart", heart), ("move_speed", 10f), ("fly_height", 30f));
         Idle_Controller village = Add<Idle_Controller>("Idle_Controller");
         village.buildings = houses;
         village.chicks = new List<Idle_ChickController>();
-        MenuKit.Set(village, ("prefab_chick", Host.Prefab(chick)), ("prefab_heart", Host.Prefab(Make("HeartPop"))));
+        Set(village, ("prefab_chick", Host.Prefab(chick)), ("prefab_heart", Host.Prefab(Make("HeartPop"))));
         return panelIdle;
     }
 
@@ -128,12 +128,12 @@ public static partial class Scenes
         diamond.gameObject.AddComponent<Animator>();
         BoxCollider2D bubble = diamond.gameObject.AddComponent<BoxCollider2D>();
         bubble.isTrigger = true; bubble.size = new Vector2(16, 16);
-        MenuKit.Set(diamond, ("controller", house.gameObject));
+        Set(diamond, ("controller", house.gameObject));
         claim.SetActive(false);
         house.button_plus = MenuKit.Button("Button_plus" + n, house.transform, house.ButtonNewBuilding, 0, 0, false).gameObject;
         MenuKit.Button("Button_info_more" + n, info.transform, house.Button_ExtendPanel, 0, 0, false);
         MenuKit.Button("Button_Upgrade" + n, more.transform, house.Button_Upgrade, 0, 0, false);
-        MenuKit.Set(house, ("building_sprite", building), ("panel_info", info), ("panel_info_more", more), ("claim_carrot", claim),
+        Set(house, ("building_sprite", building), ("panel_info", info), ("panel_info_more", more), ("claim_carrot", claim),
             ("text_lvl", MenuKit.WorldText("Text_house_lvl" + n, info.transform)),
             ("text_carrots_per_cycle", MenuKit.WorldText("Text_carrots_per_cycle" + n, info.transform)),
             ("text_chicks_amount", MenuKit.WorldText("Text_chicks_amount" + n, info.transform)),
@@ -154,7 +154,7 @@ public static partial class Scenes
     static GameObject VillagePopup<T>(string name) where T : Component
     {
         GameObject go = MenuKit.Popup<T>(name);
-        MenuKit.Set(go.GetComponent<T>(), ("phase1_speed", 1f), ("phase2_startSpeed", 1f), ("phase2_speed_step", 1f),
+        Set(go.GetComponent<T>(), ("phase1_speed", 1f), ("phase2_startSpeed", 1f), ("phase2_speed_step", 1f),
             ("radiusMin", 40f), ("radiusMax", 80f), ("height_min", 0.2f), ("height_max", 0.4f),
             ("smoothTime_1", 0.1f), ("maxSpeed_1", 4000f), ("deltaTime_1", 1f / 60f));
         return go;
@@ -190,7 +190,7 @@ public static partial class Scenes
         room.slider_room_0.maxValue = RoomFurnitures;
         room.sprFlasher_slider_0 = room.slider_room_0.gameObject.AddComponent<ImageFlasher>();
         room.sprFlasher_slider_0.image = room.slider_room_0.gameObject.AddComponent<Image>();
-        MenuKit.Set(room, ("text_coins", MenuKit.Text("Text_coins", canvas, "", 200, 1030)),
+        Set(room, ("text_coins", MenuKit.Text("Text_coins", canvas, "", 200, 1030)),
             ("text_carrots", MenuKit.Text("Text_carrots", canvas, "", 500, 1030)),
             ("text_slider_0", MenuKit.Text("Text_slider_0", canvas, "", 960, 1000)));
         MenuKit.Button("Button_Exit", canvas, room.Exit, 1800, 1000);
