@@ -205,21 +205,20 @@ namespace UnityEngine
             MouseDown();
             float dt = Time.deltaTime;
             if (dt <= 0f) return; // time stopped: no simulation and no contacts, as FixedUpdate stops in Unity
-            foreach (Rigidbody2D rb in Host.FindObjects(typeof(Rigidbody2D), false).Cast<Rigidbody2D>()) Integrate(rb, dt);
-            Contacts();
+            List<Collider2D> all = Colliders();
+            foreach (Rigidbody2D rb in Host.FindObjects(typeof(Rigidbody2D), false).Cast<Rigidbody2D>()) Integrate(rb, dt, all);
+            Contacts(all);
         }
 
-        static void Integrate(Rigidbody2D rb, float dt)
+        static void Integrate(Rigidbody2D rb, float dt, List<Collider2D> all)
         {
             if (!rb.isKinematic) rb.velocity.y += gravity.y * rb.gravityScale * dt;
             // A frozen axis keeps no speed, as in Unity.
             if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) rb.velocity.x = 0f;
             if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) rb.velocity.y = 0f;
-            float dx = (rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0 ? 0f : rb.velocity.x * dt;
-            float dy = (rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0 ? 0f : rb.velocity.y * dt;
+            float dx = rb.velocity.x * dt, dy = rb.velocity.y * dt;
             if (!rb.isKinematic)
             {
-                List<Collider2D> all = Colliders();
                 List<Bounds> own = all.Where(c => !c.isTrigger && c.Body == rb).Select(c => c.Shape()).ToList();
                 List<Bounds> solid = all.Where(c => !c.isTrigger && c.Body != rb).Select(c => c.Shape()).ToList();
                 float sx = Sweep(own, solid, dx, 0);
@@ -250,9 +249,8 @@ namespace UnityEngine
 
         static float At(Vector3 v, int axis) => axis == 0 ? v.x : v.y;
 
-        static void Contacts()
+        static void Contacts(List<Collider2D> cols)
         {
-            List<Collider2D> cols = Colliders();
             List<Bounds> bounds = cols.Select(c => c.Shape()).ToList();
             List<Rigidbody2D> bodies = cols.Select(c => c.Body).ToList();
             var now = new Dictionary<(int, int, bool), (Collider2D a, Collider2D b)>();
