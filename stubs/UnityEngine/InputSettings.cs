@@ -1,7 +1,6 @@
 // Stand-in for Unity's input settings: reads the virtual buttons and axes from the game's Settings/InputManager.txt.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 
 namespace UnityEngine
@@ -15,18 +14,8 @@ namespace UnityEngine
         {
             get
             {
-                if (map != null) return map;
-                map = new Dictionary<string, string[][]>();
-                string file = Path.Combine(AppContext.BaseDirectory, "Settings", "InputManager.txt");
-                if (!File.Exists(file)) return map;
-                foreach (string raw in File.ReadAllLines(file))
-                {
-                    string line = raw.Trim();
-                    if (line.Length == 0 || line.StartsWith("#") || !line.Contains("=")) continue;
-                    string[] kv = line.Split('=', 2);
-                    map[kv[0].Trim()] = kv[1].Split('|').Select(s => s.Split(' ', StringSplitOptions.RemoveEmptyEntries)).ToArray();
-                }
-                return map;
+                return map ?? (map = SettingsFile.Read("InputManager.txt").ToDictionary(
+                    e => e.Key, e => e.Value.Split('|').Select(s => s.Split(' ', StringSplitOptions.RemoveEmptyEntries)).ToArray()));
             }
         }
 
