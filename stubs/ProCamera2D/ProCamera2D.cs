@@ -11,11 +11,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         public float TargetInfluenceH = 1f;
         public float TargetInfluenceV = 1f;
         public Vector2 TargetOffset;
-
-        // Fades the influence in (after AddCameraTarget with a duration) or out (RemoveCameraTarget).
-        internal float weight = 1f;
-        internal float fadeSpeed;
-        internal bool removing;
     }
 
     /// <summary>
@@ -24,7 +19,7 @@ namespace Com.LuisPedroFonseca.ProCamera2D
     /// (OffsetX, OffsetY). OffsetX and OffsetY are fractions of half the view: OffsetX = 1 moves the
     /// camera right by half the visible width (orthographicSize * aspect), OffsetY = 1 up by half
     /// the visible height (orthographicSize). With no Camera on the object they are world units.
-    /// No smoothing. A ProCamera2DShake on the same object adds its offset here, after the follow.
+    /// No smoothing and no fades. A ProCamera2DShake on the same object adds its offset here, after the follow.
     /// </summary>
     public class ProCamera2D : MonoBehaviour
     {
@@ -59,6 +54,7 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             appliedShake = Vector2.zero;
         }
 
+        // Every caller passes no fade duration: a target is added or removed at once.
         public CameraTarget AddCameraTarget(Transform targetTransform, float targetInfluenceH = 1f, float targetInfluenceV = 1f, float duration = 0f, Vector2 targetOffset = default(Vector2))
         {
             CameraTarget target = new CameraTarget
@@ -68,24 +64,17 @@ namespace Com.LuisPedroFonseca.ProCamera2D
                 TargetInfluenceV = targetInfluenceV,
                 TargetOffset = targetOffset,
             };
-            if (duration > 0f) { target.weight = 0f; target.fadeSpeed = 1f / duration; }
             CameraTargets.Add(target);
             return target;
         }
 
         public void RemoveCameraTarget(Transform targetTransform, float duration = 0f)
         {
-            foreach (CameraTarget target in CameraTargets.ToArray())
-            {
-                if (target.TargetTransform != targetTransform) continue;
-                if (duration > 0f) { target.removing = true; target.fadeSpeed = target.weight / duration; }
-                else CameraTargets.Remove(target);
-            }
+            CameraTargets.RemoveAll(target => target.TargetTransform == targetTransform);
         }
 
         void LateUpdate()
         {
-            Fade();
             Vector3 pos = transform.position;
             // Where the camera would be without last frame's shake.
             pos.x -= appliedShake.x;
@@ -98,7 +87,7 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             foreach (CameraTarget t in CameraTargets)
             {
                 Vector3 p = t.TargetTransform.position;
-                float h = t.TargetInfluenceH * t.weight, v = t.TargetInfluenceV * t.weight;
+                float h = t.TargetInfluenceH, v = t.TargetInfluenceV;
                 sumX += (p.x + t.TargetOffset.x) * h; wX += h;
                 sumY += (p.y + t.TargetOffset.y) * v; wY += v;
             }
@@ -111,25 +100,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             pos.x += appliedShake.x;
             pos.y += appliedShake.y;
             transform.position = pos;
-        }
-
-        void Fade()
-        {
-            foreach (CameraTarget target in CameraTargets.ToArray())
-            {
-                if (target.fadeSpeed <= 0f) continue;
-                float step = target.fadeSpeed * Time.deltaTime;
-                if (target.removing)
-                {
-                    target.weight -= step;
-                    if (target.weight <= 0f) CameraTargets.Remove(target);
-                }
-                else
-                {
-                    target.weight = Mathf.Min(1f, target.weight + step);
-                    if (target.weight >= 1f) target.fadeSpeed = 0f;
-                }
-            }
         }
 
         Vector2 OffsetWorld()
@@ -175,9 +145,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         int offsetFrame = -1;
         Vector2 offset;
         Vector2 selfApplied;
-
-        /// <summary>True while a shake runs.</summary>
-        public bool IsShaking => shakes.Count > 0;
 
         void Awake() { instance = this; }
 
