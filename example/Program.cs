@@ -94,8 +94,6 @@ public static class Program
         string s = "scene " + Host.ActiveScene + "\n";
         foreach (TMP_Text t in UnityEngine.Object.FindObjectsOfType<TMP_Text>().Where(Visible))
             s += "  " + t.name + ": " + t.text + "\n";
-        foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>().Where(Visible))
-            s += "  " + t.name + ": " + t.text + "\n";
         return s;
     }
 

@@ -488,13 +488,13 @@ public static partial class Scenes
             Transform s = settings.transform;
             settings.sprite_toggle_on = Sprite.Blank("toggle_on");
             settings.sprite_toggle_off = Sprite.Blank("toggle_off");
-            settings.text_version = Text("Text_version", s, "v" + Application.version, 960, 200);
+            settings.text_version = Text("Text_version", s, "v1.0", 960, 200);
             settings.text_language = Text("Text_language", s, "", 960, 350);
             settings.languagePanel = Ui("Panel_Language", s);
             settings.languagePanel.AddComponent<CanvasGroup>();
             settings.languagePanel.AddComponent<Animator>();
-            Set(settings, ("img_button_music", Button("Music", s, settings.SetMusicVolume, 700, 600).image),
-                ("img_button_sfx", Button("SFX", s, settings.SetSFXVolume, 1200, 600).image));
+            Set(settings, ("img_button_music", Button("Music", s, settings.SetMusicVolume, 700, 600).GetComponent<Image>()),
+                ("img_button_sfx", Button("SFX", s, settings.SetSFXVolume, 1200, 600).GetComponent<Image>()));
             Button("Button_SettingsExit", s, settings.ExitWindow, 1400, 850);
             return settings;
         }

@@ -11,7 +11,7 @@ namespace TMPro
 
     public enum TextAlignmentOptions { Center = 514, Left = 257, Right = 260 }
 
-    public class TMP_Text : MaskableGraphic
+    public class TMP_Text : Graphic
     {
         [System.NonSerialized] TMP_TextInfo info = new TMP_TextInfo();
         public string m_text = "";

@@ -6,21 +6,12 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
-        public float fieldOfView = 60f;
         public Color backgroundColor = Color.black;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public int cullingMask = -1;
-        public float depth;
 
         public static Camera main
             => Host.FindObjects(typeof(Camera), false).Cast<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
-        public static Camera current => main;
 
         public float aspect => (float)Screen.width / Screen.height;
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
 
         public Vector3 ViewportToWorldPoint(Vector3 v)
         {
@@ -38,7 +29,5 @@ namespace UnityEngine
             Vector3 v = WorldToViewportPoint(w);
             return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
         }
-        public Vector3 ScreenToViewportPoint(Vector3 s) => new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-        public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
     }
 }

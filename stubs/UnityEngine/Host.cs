@@ -27,7 +27,6 @@ namespace UnityEngine
         static Dictionary<FieldInfo, object> staticSnapshot;
 
         internal static int activeScene = -1;
-        internal static float levelLoadTime;
         internal static string[] layerNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Ground", "Player", "Enemy", "Solid", "OneWay", "Collectible" };
 
         /// <summary>Hooks other stand-ins hang on the frame: physics after FixedUpdate, a state machine after Update, a reset.</summary>
@@ -37,13 +36,11 @@ namespace UnityEngine
 
         /// <summary>True once Application.Quit has run.</summary>
         public static bool HasQuit { get; private set; }
-        public static int SceneCount => builders.Count == 0 ? 0 : builders.Keys.Max() + 1;
         public static int ActiveScene => activeScene;
 
         // ---- scenes ----
         public static void RegisterScene(int buildIndex, Action builder) { builders[buildIndex] = builder; }
         public static bool HasScene(int buildIndex) => builders.ContainsKey(buildIndex);
-        internal static int SceneIndexByName(string name) => int.TryParse(new string(name.Where(char.IsDigit).ToArray()), out int i) ? i : 0;
 
         /// <summary>Opens a scene at once, as choosing it in the editor does; objects kept by DontDestroyOnLoad stay.</summary>
         public static void LoadScene(int buildIndex) { DoLoad(buildIndex); }
@@ -61,11 +58,8 @@ namespace UnityEngine
                 Debug.LogError("Scene with build index " + buildIndex + " couldn't be loaded: it is not registered.");
                 return;
             }
-            Scene old = SceneManager.GetActiveScene();
             foreach (GameObject g in objects.Where(g => g.transform.parent == null && !g.keptOnLoad).ToList()) DestroyNow(g);
-            if (old.buildIndex >= 0) SceneManager.RaiseUnloaded(old);
             activeScene = buildIndex;
-            levelLoadTime = Time.time;
             int first = objects.Count;
             building = true;
             try { builder(); }
@@ -73,7 +67,6 @@ namespace UnityEngine
             List<GameObject> built = objects.Skip(first).ToList();
             foreach (GameObject g in built) g.awakeAllowed = true;
             foreach (GameObject g in built.Where(g => g.transform.parent == null)) OnActivated(g);
-            SceneManager.RaiseLoaded(SceneManager.GetActiveScene());
         }
 
         /// <summary>Marks an object built by a scene builder as a prefab: an asset that is never awake and only cloned.</summary>
@@ -93,14 +86,14 @@ namespace UnityEngine
             {
                 Input.mousePosition = p;
                 Input.keysDown.Add(KeyCode.Mouse0); Input.keysHeld.Add(KeyCode.Mouse0);
-                Input.currentTouches = new[] { new Touch { fingerId = 0, position = p, phase = TouchPhase.Began, tapCount = 1 } };
+                Input.currentTouches = new[] { new Touch { fingerId = 0, position = p, phase = TouchPhase.Began } };
             });
             Step();
             Feed(() =>
             {
                 Input.mousePosition = p;
                 Input.keysUp.Add(KeyCode.Mouse0);
-                Input.currentTouches = new[] { new Touch { fingerId = 0, position = p, phase = TouchPhase.Ended, tapCount = 1 } };
+                Input.currentTouches = new[] { new Touch { fingerId = 0, position = p, phase = TouchPhase.Ended } };
             });
             Step();
         }
@@ -181,7 +174,7 @@ namespace UnityEngine
                     if (mb.started || !mb) continue;
                     mb.started = true;
                     object r = Send(mb, "Start");
-                    if (r is IEnumerator e) StartCoroutine(mb, e, null);
+                    if (r is IEnumerator e) StartCoroutine(mb, e);
                 }
             }
         }
@@ -361,9 +354,9 @@ namespace UnityEngine
         public sealed class QuitException : Exception { }
 
         // ---- coroutines ----
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            Coroutine c = new Coroutine { owner = owner, root = routine, methodName = name, resumeFrame = Time.frameCount };
+            Coroutine c = new Coroutine { owner = owner, root = routine, resumeFrame = Time.frameCount };
             if (routine == null) { c.done = true; return c; }
             c.stack.Push(routine);
             coroutines.Add(c);
@@ -434,7 +427,7 @@ namespace UnityEngine
         internal static void StopCoroutine(MonoBehaviour owner, object which)
         {
             foreach (Coroutine c in coroutines.Where(c => c.owner == (object)owner
-                && (ReferenceEquals(c, which) || ReferenceEquals(c.root, which) || (which is string s && c.methodName == s))).ToList())
+                && (ReferenceEquals(c, which) || ReferenceEquals(c.root, which))).ToList())
                 Finish(c);
         }
 
@@ -444,16 +437,13 @@ namespace UnityEngine
         }
 
         // ---- Invoke ----
-        class InvokeEntry { public MonoBehaviour owner; public string method; public float at; public float repeat; }
+        class InvokeEntry { public MonoBehaviour owner; public string method; public float at; }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-            => invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time.time + time, repeat = repeat });
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
+            => invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time.time + time });
 
         internal static void CancelInvoke(MonoBehaviour owner, string method)
             => invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-            => invokes.Any(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
 
         static void RunInvokes()
         {
@@ -461,7 +451,7 @@ namespace UnityEngine
             {
                 if (!invokes.Contains(i) || Time.time < i.at - 1e-5f) continue;
                 if (!i.owner) { invokes.Remove(i); continue; }
-                if (i.repeat > 0) i.at += i.repeat; else invokes.Remove(i);
+                invokes.Remove(i);
                 Send(i.owner, i.method);
             }
         }
@@ -552,7 +542,6 @@ namespace UnityEngine
             pendingLoad = -1; pendingOp = null; activeScene = -1; HasQuit = false; building = false;
             Time.time = 0; Time.unscaledTime = 0; Time.realtimeSinceStartup = 0; Time.frameCount = 0; Time.timeScale = 1f; Time.deltaTime = 0;
             Input.Clear();
-            SceneManager.ClearEvents();
             foreach (var s in staticSnapshot) s.Key.SetValue(null, s.Value);
             OnReset?.Invoke();
         }

@@ -10,9 +10,7 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     public enum KeyCode
@@ -34,17 +32,12 @@ namespace UnityEngine
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         internal static Touch[] currentTouches = new Touch[0];
 
-        public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 mousePosition { get; internal set; } = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
-        public static bool anyKey => keysHeld.Count > 0;
-        public static bool anyKeyDown => keysDown.Count > 0;
         public static Touch[] touches => currentTouches.ToArray();
         public static int touchCount => currentTouches.Length;
         public static Touch GetTouch(int index) => currentTouches[index];
 
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => keysHeld.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
         public static bool GetMouseButtonDown(int button) => keysDown.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButton(int button) => keysHeld.Contains(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => keysUp.Contains(KeyCode.Mouse0 + button);
@@ -52,7 +45,6 @@ namespace UnityEngine
         // Virtual buttons and axes come from the game's input settings file (InputManager.txt).
         public static bool GetButtonDown(string name) => buttonsDown.Contains(name) || InputSettings.Keys(name).Any(keysDown.Contains);
         public static bool GetButton(string name) => InputSettings.Keys(name).Any(keysHeld.Contains);
-        public static bool GetButtonUp(string name) => InputSettings.Keys(name).Any(keysUp.Contains);
         public static float GetAxisRaw(string name) => axes.TryGetValue(name, out float v) ? v : InputSettings.Axis(name, keysHeld);
         public static float GetAxis(string name) => GetAxisRaw(name);
 

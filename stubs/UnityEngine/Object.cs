@@ -15,7 +15,6 @@ namespace UnityEngine
         [NonSerialized] string objectName = "";
 
         public virtual string name { get => objectName; set => objectName = value; }
-        public HideFlags hideFlags { get; set; }
         public int GetInstanceID() => id;
 
         public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
@@ -37,7 +36,6 @@ namespace UnityEngine
             if (t > 0f) Host.DestroyLater(obj, t);
             else Host.QueueDestroy(obj);
         }
-        public static void DestroyImmediate(Object obj) { if (obj) Host.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -47,15 +45,11 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Host.Clone(original, null, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Host.Clone(original, parent, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Host.Clone(original, parent, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Host.Clone(original, null, position, rotation);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Host.Clone(original, parent, position, rotation);
-        public static Object Instantiate(Object original) => Host.Clone(original, null, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Host.Clone(original, null, position, rotation);
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) => Host.FindObjects(type, false).FirstOrDefault();
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)Host.FindObjects(typeof(T), includeInactive).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Host.FindObjects(typeof(T), false).Cast<T>().ToArray();
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => Host.FindObjects(typeof(T), includeInactive).Cast<T>().ToArray();
         public static Object[] FindObjectsOfType(Type type)
@@ -67,8 +61,6 @@ namespace UnityEngine
             return (Object[])arr;
         }
     }
-
-    [Flags] public enum HideFlags { None = 0, HideAndDontSave = 61 }
 
     public sealed class GameObject : Object
     {
@@ -107,8 +99,6 @@ namespace UnityEngine
                 return p == null || p.gameObject.activeInHierarchy;
             }
         }
-        public bool isStatic { get; set; }
-        public SceneManagement.Scene scene => SceneManagement.SceneManager.GetActiveScene();
 
         public bool CompareTag(string t) => tagValue == t;
 
@@ -166,7 +156,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null && !(component is Object o && !o); }
         public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
@@ -192,32 +181,22 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null); }
-        public void SendMessage(string methodName, object value)
+        public void SendMessage(string methodName)
         {
             foreach (Component c in components.ToList())
-                if (c is MonoBehaviour mb) Host.Send(mb, methodName, value == null ? new object[0] : new[] { value });
+                if (c is MonoBehaviour mb) Host.Send(mb, methodName);
         }
 
-        public static GameObject Find(string name)
-        {
-            // A path such as "Canvas/Panel" is looked up from a root; a plain name anywhere.
-            if (name.Contains("/"))
-            {
-                string[] parts = name.Trim('/').Split('/');
-                foreach (GameObject g in Host.AllObjects().Where(g => g.transform.parent == null && g.name == parts[0] && g.activeInHierarchy))
-                {
-                    Transform found = g.transform.Find(string.Join("/", parts.Skip(1)));
-                    if (parts.Length == 1) return g;
-                    if (found != null && found.gameObject.activeInHierarchy) return found.gameObject;
-                }
-                return null;
-            }
-            return Host.AllObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        }
         public static GameObject FindGameObjectWithTag(string tag) => Host.AllObjects().FirstOrDefault(g => g.tagValue == tag && g.activeInHierarchy);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Host.AllObjects().Where(g => g.tagValue == tag && g.activeInHierarchy).ToArray();
+        // A name with '/' is a path: the object's parents carry the names before it.
+        public static GameObject Find(string name) => Host.AllObjects().FirstOrDefault(g => g.activeInHierarchy && PathEndsAt(g.transform, name.Split('/')));
+
+        static bool PathEndsAt(Transform t, string[] parts)
+        {
+            for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
+                if (t == null || t.name != parts[i]) return false;
+            return true;
+        }
     }
 
     public class Component : Object
@@ -233,7 +212,6 @@ namespace UnityEngine
         public bool CompareTag(string t) => gameObjectRef.CompareTag(t);
         public T GetComponent<T>() => gameObjectRef.GetComponent<T>();
         public Component GetComponent(Type type) => gameObjectRef.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => gameObjectRef.TryGetComponent(out component);
         public T[] GetComponents<T>() => gameObjectRef.GetComponents<T>();
         public T GetComponentInChildren<T>() => gameObjectRef.GetComponentInChildren<T>();
         public T GetComponentInChildren<T>(bool includeInactive) => gameObjectRef.GetComponentInChildren<T>(includeInactive);
@@ -241,8 +219,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObjectRef.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObjectRef.GetComponentInParent<T>();
         public T[] GetComponentsInParent<T>() => gameObjectRef.GetComponentsInParent<T>();
-        public void SendMessage(string methodName) { gameObjectRef.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { gameObjectRef.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -267,32 +243,21 @@ namespace UnityEngine
     {
         [NonSerialized] internal bool started;
 
-        public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine, null);
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-        public Coroutine StartCoroutine(string methodName, object value)
+        public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
+        public Coroutine StartCoroutine(string methodName)
         {
             MethodInfo m = Host.FindMethod(GetType(), methodName);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            IEnumerator e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : new object[0]);
-            return Host.StartCoroutine(this, e, methodName);
+            return Host.StartCoroutine(this, (IEnumerator)m.Invoke(this, new object[0]));
         }
         public void StopCoroutine(Coroutine routine) { Host.StopCoroutine(this, routine); }
         public void StopCoroutine(IEnumerator routine) { Host.StopCoroutine(this, routine); }
-        public void StopCoroutine(string methodName) { Host.StopCoroutine(this, methodName); }
         public void StopAllCoroutines() { Host.StopAllCoroutines(this); }
 
-        public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
+        public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time); }
         public void CancelInvoke() { Host.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
-        public bool IsInvoking() => Host.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Host.IsInvoking(this, methodName);
 
         public static void print(object message) { Debug.Log(message); }
-    }
-
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
     }
 }

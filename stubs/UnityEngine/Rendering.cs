@@ -9,9 +9,6 @@ namespace UnityEngine
         public int sortingOrder;
         public string sortingLayerName = "Default";
         public Material material = new Material();
-        public Material sharedMaterial;
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
-        public Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     public class SpriteRenderer : Renderer
@@ -19,41 +16,30 @@ namespace UnityEngine
         public Sprite sprite;
         public Color color = Color.white;
         public bool flipX;
-        public bool flipY;
     }
 
     public struct AnimatorStateInfo
     {
         internal string state;
         public bool IsName(string name) => state == name;
-        public float normalizedTime => 0f;
-        public float length => 1f;
     }
 
     // Keeps the parameters and the current state; Play, triggers and Rebind change them. With no
     // clips, a caller that waits for an animation event calls that method itself.
     public class Animator : Behaviour
     {
-        public string defaultState = "";
         [System.NonSerialized] string current;
         [System.NonSerialized] readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         [System.NonSerialized] readonly HashSet<string> triggers = new HashSet<string>();
-        public float speed = 1f;
 
-        public string CurrentState => current ?? defaultState;
-        public bool IsTriggerSet(string name) => triggers.Contains(name);
+        public string CurrentState => current ?? "";
 
         public void Play(string stateName) { current = stateName; }
-        public void Play(string stateName, int layer) { current = stateName; }
-        public void Play(string stateName, int layer, float normalizedTime) { current = stateName; }
         public void SetTrigger(string name) { triggers.Add(name); }
         public void ResetTrigger(string name) { triggers.Remove(name); }
         public void SetBool(string name, bool value) { parameters[name] = value; }
-        public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && (bool)v;
         public void SetFloat(string name, float value) { parameters[name] = value; }
-        public float GetFloat(string name) => parameters.TryGetValue(name, out object v) ? (float)v : 0f;
         public void SetInteger(string name, int value) { parameters[name] = value; }
-        public int GetInteger(string name) => parameters.TryGetValue(name, out object v) ? (int)v : 0;
         public void Rebind() { current = null; parameters.Clear(); triggers.Clear(); }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = CurrentState };
     }
@@ -61,13 +47,6 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         [System.NonSerialized] bool emitting = true;
-        [System.NonSerialized] bool playing;
-
-        public bool isPlaying => playing;
-        public bool isEmitting => playing && emitting;
-        public void Play() { playing = true; }
-        public void Stop() { playing = false; }
-
         // A handle onto the system, as in Unity: setting enabled on a copy changes the system.
         public EmissionModule emission => new EmissionModule(this);
 
