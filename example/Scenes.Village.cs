@@ -147,6 +147,8 @@ public static partial class Scenes
             ("sprite_icon_lock", Sprite.Blank("icon_lock")), ("sprite_icon_add", Sprite.Blank("icon_add")),
             ("sprites_house", Enumerable.Range(1, 5).Select(i => Sprite.Blank("house_" + i)).ToList()));
         info.SetActive(false);
+        // The panel's Animator starts in its hidden state; with no clips here it is switched off as the hide clip leaves it.
+        house.Invoke("SetInfoPanelMoreInactive", 0f);
         return house;
     }
 

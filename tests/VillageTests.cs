@@ -112,12 +112,16 @@ public class VillageTests : GameTest
         Assert.Equal(10, Save.coins);
         Assert.Equal("000/002 <sprite=1>", Text("Text_chicks"));
 
+        Assert.Equal("no button Button_Upgrade_1\n", Program.Run("press Button_Upgrade_1"));
         Do("press Button_info_more_1");
         Assert.Equal("4 <sprite=0>", Text("Text_upgrade_price_1"));
         Do("press Button_Upgrade_1");
         Assert.Equal(6, Save.coins);
         Assert.Equal(2, House(1).carrots_per_cycle);
         Assert.Equal("000/004 <sprite=1>", Text("Text_chicks"));
+        Do("press Button_info_more_1");
+        Host.Run(1f);
+        Assert.False(Active("Button_Upgrade_1"));
     }
 
     [Fact]
@@ -133,6 +137,7 @@ public class VillageTests : GameTest
         BuyFirstHouse();
         Assert.Equal("house_1", Look("Building_0"));
         Save.coins = 4 + 8 + 12 + 16;
+        Do("press Button_info_more_0");
         for (int i = 0; i < 5; i++) Do("press Button_Upgrade_0");
         Assert.Equal(5, House(0).lvl);
         Assert.Equal("house_2", Look("Building_0"));
