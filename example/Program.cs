@@ -70,7 +70,10 @@ public static class Program
                 Host.Step();
                 return null;
             case "load":
-                Host.LoadScene(int.Parse(arg));
+                int index = int.Parse(arg);
+                // A level scene is played as if chosen on the map (targetLvl) and started with Play (actualPlayingLvl).
+                if (index >= 3 && index < 3 + Scenes.Levels) SavingScript.instance.targetLvl = SavingScript.instance.actualPlayingLvl = index - 3;
+                Host.LoadScene(index);
                 Host.Step();
                 return null;
             case "event":

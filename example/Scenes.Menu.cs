@@ -14,9 +14,10 @@ using UnityEngine.UI;
 /// </summary>
 public static partial class Scenes
 {
-    /// <summary>Levels on the map: 0 to 2 in the first world, 3 in the second, which starts locked.</summary>
-    public const int MapLevels = 4;
-    static readonly int[] worldOfMapLevel = { 0, 0, 0, 1 };
+    /// <summary>Levels on the map: every level, in seven worlds; the second and later start locked.</summary>
+    public const int MapLevels = Levels;
+    // The last level of each world but the last: after it the victory window sends the player to the map's next lock.
+    static readonly int[] lastLevelOfWorld = { 2, 9, 16, 24, 32, 41 };
 
     // ---- scene 1: title screen, intro cutscene and chick village ----
     public static void BuildTitle()
@@ -161,7 +162,7 @@ public static partial class Scenes
     {
         // Created first: its Start loads the save before the bunny and the markers read it.
         Menu_LvlSelection map = Add<Menu_LvlSelection>("Menu_LvlSelection");
-        map.duration = 4f;
+        map.duration = MapLevels; // one second from marker to marker
 
         Camera camera = Add<Camera>("Main Camera", null, new Vector3(0, 0, -10));
         camera.tag = "MainCamera";
@@ -175,9 +176,10 @@ public static partial class Scenes
         PlayerSpritesHolder sheets = Add<PlayerSpritesHolder>("PlayerSpritesHolder");
         sheets.SheetVariants = Enumerable.Range(0, 4).Select(i => new SpriteSheetVariant { Sprites = new List<Sprite> { Sprite.Blank("bunny_idle") } }).ToArray();
 
-        // The path through the level markers, and the markers: flags with a collider to tap.
+        // The path through the level markers, starting one step before the first, and the markers: flags with a collider to tap.
         GameObject curve = Make("BezierCurve");
         curve.AddComponent<BezierCurve>();
+        Make("Point_start", curve.transform, new Vector3(-40, 0, 0));
         Menu_WaypointStorage storage = Add<Menu_WaypointStorage>("Menu_WaypointStorage");
         storage.waypoints = new List<GameObject>();
         for (int i = 0; i < MapLevels; i++)
@@ -191,7 +193,7 @@ public static partial class Scenes
             marker.AddComponent<Animator>();
             Menu_WaypointController waypoint = marker.AddComponent<Menu_WaypointController>();
             waypoint.lvlNumber = i;
-            waypoint.worldNumber = worldOfMapLevel[i];
+            waypoint.worldNumber = lastLevelOfWorld.Count(last => i > last);
             GameObject Star(string name, float x)
             {
                 GameObject star = Make(name, marker.transform, at + new Vector3(x, 12, 0));
@@ -236,7 +238,8 @@ public static partial class Scenes
         home.AddComponent<ImageFlasher>().image = home.GetComponent<Image>();
         map.button_home = home;
         map.dot_info = MenuKit.Ui("Dot_info", home.transform, 140, 1020);
-        map.button_play = MenuKit.Button("Button_Play", hud.transform, map.Button_Play, 960, 120).gameObject;
+        // Play stands outside the HUD row, which a first run hides.
+        map.button_play = MenuKit.Button("Button_Play", panel.transform, map.Button_Play, 960, 120).gameObject;
         map.button_noads = MenuKit.Button("Button_RemoveADS", hud.transform, map.Button_NOADS_iAP, 300, 980).gameObject;
         MenuKit.Button("Button_Store", hud.transform, store.ShowStore, 500, 980);
         MenuKit.Button("Button_Skins", hud.transform, skins.OpenSkinsPanel, 700, 980);

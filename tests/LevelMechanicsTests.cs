@@ -173,8 +173,6 @@ public class LevelMechanicsTests : GameTest
     [Fact]
     public void Boss4TheTriggerStartsTheFightTheLavaRisesAndARevivePutsItBack()
     {
-        Boot();
-        save.actualPlayingLvl = 50; // as the map opens level 50
         Play(53);
         Transform lava = GameObject.Find("Lava").transform;
         Host.Tap();

@@ -155,7 +155,7 @@ public class LevelTests : GameTest
     [Fact]
     public void TheFlagEndsTheLevelWithFireworksAndTheVictoryWindowThatSavesTheResults()
     {
-        Play();
+        Play(13); // level 10
         Host.Tap();
         Until(() => X <= -230);
         Host.Tap(); // jump and double jump over the spikes
@@ -173,22 +173,20 @@ public class LevelTests : GameTest
         Assert.Equal(("+2<sprite=2>", "+1<sprite=0>", "+1<sprite=1>"), (Text(v, "text_carrots"), Text(v, "text_coins"), Text(v, "text_chicks")));
         string time = TimeCounter.Instance.timerFormatted;
         Assert.Equal((time, time), (Text(v, "text_timer"), Text(v, "text_timer_best")));
-        Assert.Equal(TimeCounter.Instance.timer, save.best_Times[0]);
+        Assert.Equal(TimeCounter.Instance.timer, save.best_Times[10]);
         Host.Run(0.7f);
         Assert.Equal("ui_star_int_small_fill", v.transform.Find("Star_L").GetComponent<Animator>().CurrentState);
 
-        AssertLoads(4, "Button_NextLevel");
-        Assert.Equal((1, 1, 1), (save.completedLvls, save.starsCollected[0], save.chicksFromLastLvl));
-        Assert.Equal((1, 1), (save.actualPlayingLvl, save.targetLvl));
-        Assert.Equal(1, SaveSystem.GetInt("A9"));
+        AssertLoads(14, "Button_NextLevel");
+        Assert.Equal((11, 1, 1), (save.completedLvls, save.starsCollected[10], save.chicksFromLastLvl));
+        Assert.Equal((11, 11), (save.actualPlayingLvl, save.targetLvl));
+        Assert.Equal(11, SaveSystem.GetInt("A9"));
     }
 
     [Fact]
     public void VictoryButtonsRestartGoHomeAndStopAtTheMapBeforeALock()
     {
-        // Level 2 as the map opens it; the lock after it is still closed.
-        Boot();
-        save.actualPlayingLvl = save.targetLvl = 2;
+        // Level 2; the lock after it is still closed.
         foreach (var (button, scene) in new[] { ("Button_VictoryRestart", 5), ("Button_NextLevel", 2), ("Button_VictoryHome", 2) })
         {
             Play(5);
@@ -200,7 +198,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void PauseStopsTheGameResumeWaitsForATapBackQuitsAndHomeOpensTheMap()
+    public void PauseStopsTheGameResumeWaitsForATapHomeOpensTheMapAndBackLeavesItRunning()
     {
         Play();
         Host.Tap();
@@ -223,8 +221,8 @@ public class LevelTests : GameTest
         Assert.Equal(1f, Time.timeScale);
 
         Play();
-        Assert.Throws<Host.QuitException>(() => Host.Key(KeyCode.Escape));
-        Assert.True(Host.HasQuit);
+        Host.Key(KeyCode.Escape); // the ads SDK's exit call; the game goes on
+        Assert.False(Host.HasQuit);
     }
 
     [Fact]

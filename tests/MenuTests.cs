@@ -13,17 +13,19 @@ public class MenuTests : GameTest
     static string Text(string name) => GameObject.Find(name).GetComponent<TMP_Text>().text;
     static bool Active(string name) => GameObject.Find(name) != null;
 
-    /// <summary>Boots to the title, sets the progress a finished session would have left, and opens the map.</summary>
+    /// <summary>Boots to the title, sets the progress a finished session would have left (past the first run: the bunny on level 0), and opens the map.</summary>
     void Map(System.Action<SavingScript> progress = null)
     {
         Boot();
+        Save.targetLvl = 0;
+        Save.bezierProgress = 1f / Scenes.MapLevels;
         progress?.Invoke(Save);
         Host.LoadScene(2);
         Host.Run(0.2f);
     }
 
     [Fact]
-    public void TitleTapsPlayTheAnimationThenTheIntroOnceThenTheMap()
+    public void TitleTapsPlayTheAnimationThenTheIntroOnceThenTheMapWhoseFirstRunPointsAtLevel0()
     {
         Boot();
         Host.Tap();
@@ -38,6 +40,15 @@ public class MenuTests : GameTest
         Do("press Button_Skip");
         Host.Run(1f);
         Assert.Equal(2, Host.ActiveScene);
+        Assert.True(Active("Hand"));
+        Assert.Equal(0f, GameObject.Find("HUD_Buttons").GetComponent<CanvasGroup>().alpha);
+        Assert.False(Active("Button_Play"));
+        Do("tap Waypoint_0");
+        Host.Run(1.5f);
+        Assert.False(Active("Hand"));
+        Do("press Button_Play");
+        Host.Run(1f);
+        Assert.Equal(3, Host.ActiveScene);
 
         Quit();
         NewRun();
@@ -46,6 +57,7 @@ public class MenuTests : GameTest
         Host.Tap();
         Host.Run(1f);
         Assert.Equal(2, Host.ActiveScene);
+        Assert.True(Active("Button_Play") && !Active("Hand"));
     }
 
     [Fact]
@@ -79,7 +91,7 @@ public class MenuTests : GameTest
     [Fact]
     public void AfterAVictoryTheBunnyStaysWhenTheNextWorldIsLocked()
     {
-        Map(s => { s.completedLvls = 3; s.targetLvl = 2; s.bezierProgress = 2f / 3; s.openMapAfterVictory = true; });
+        Map(s => { s.completedLvls = 3; s.targetLvl = 2; s.bezierProgress = 3f / Scenes.MapLevels; s.openMapAfterVictory = true; });
         Host.Run(1f);
         Assert.Equal(2, Save.targetLvl);
         Assert.Equal(2, Save.activeLvl);
@@ -238,18 +250,24 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void EscapeClosesTheOpenWindowOrOpensExitAndMessageSystemQuitsInTheSameFrame()
+    public void EscapeClosesTheOpenWindowElseOpensTheExitWindowWhoseYesQuitsWithTheSave()
     {
         Map();
         Do("press Button_Settings");
-        Assert.Throws<Host.QuitException>(() => Host.Key(KeyCode.Escape));
+        Host.Key(KeyCode.Escape);
         Assert.False(Menu_LvlSelection.Instance.settingsWindowShowed);
-        Assert.True(Host.HasQuit);
-
-        NewRun();
-        Host.LoadScene(2);
-        Host.Run(0.2f);
-        Assert.Throws<Host.QuitException>(() => Host.Key(KeyCode.Escape));
+        Host.Run(1f);
+        Host.Key(KeyCode.Escape);
         Assert.True(Menu_LvlSelection.Instance.exitPanelOpen);
+        Do("press Button_ExitNo");
+        Assert.False(Menu_LvlSelection.Instance.exitPanelOpen);
+        Host.Run(1f);
+        Assert.Equal("button Button_ExitNo is not interactable\n", Program.Run("press Button_ExitNo"));
+
+        Host.Key(KeyCode.Escape);
+        Save.coins = 7;
+        Assert.Throws<Host.QuitException>(() => Program.Run("press Button_ExitYes"));
+        NewRun();
+        Assert.Equal(7, SaveSystem.GetInt("A3"));
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the YAds SDK facade (YAdsController): ShowToast logs the text; Exit quits through Application.Quit.
+// Stand-in for the YAds SDK facade (YAdsController): ShowToast logs the text; Exit logs the call and returns (the SDK's exit prompt is not rebuilt; the player stays in the game).
 using UnityEngine;
 
 public static class YAdsController
@@ -15,9 +15,9 @@ public static class YAdsController
         Debug.Log("toast: " + text);
     }
 
-    /// <summary>Leaves the game.</summary>
+    /// <summary>The SDK's exit prompt: here one line on the log, and the game goes on.</summary>
     public static void Exit()
     {
-        Application.Quit();
+        Debug.Log("YAds: Exit");
     }
 }
