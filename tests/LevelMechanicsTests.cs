@@ -11,11 +11,6 @@ public class LevelMechanicsTests : GameTest
     static SavingScript save => SavingScript.instance;
     static float X => player.transform.position.x;
 
-    public LevelMechanicsTests()
-    {
-        if (!Host.HasScene(2)) Host.RegisterScene(2, () => { });
-    }
-
     void Play(int index)
     {
         if (save == null) Boot();

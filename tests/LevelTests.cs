@@ -11,12 +11,6 @@ public class LevelTests : GameTest
     static SavingScript save => SavingScript.instance;
     static Level_UI ui => Level_UI.Instance;
 
-    public LevelTests()
-    {
-        // The map is another part's scene; a blank one stands in until it is there.
-        if (!Host.HasScene(2)) Host.RegisterScene(2, () => { });
-    }
-
     // Opens the level as the start's `load INDEX` does; the bunny waits for the first tap.
     void Play(int index = 3)
     {

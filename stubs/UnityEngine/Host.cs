@@ -40,7 +40,6 @@ namespace UnityEngine
 
         // ---- scenes ----
         public static void RegisterScene(int buildIndex, Action builder) { builders[buildIndex] = builder; }
-        public static bool HasScene(int buildIndex) => builders.ContainsKey(buildIndex);
 
         /// <summary>Opens a scene at once, as choosing it in the editor does; objects kept by DontDestroyOnLoad stay.</summary>
         public static void LoadScene(int buildIndex) { DoLoad(buildIndex); }
