@@ -63,10 +63,10 @@ public static class SaveSystem
         Data[key] = value.ToString("R", CultureInfo.InvariantCulture);
     }
 
-    public static float GetFloat(string key, float defaultValue = 0f)
+    public static float GetFloat(string key)
     {
         string value;
-        return Data.TryGetValue(key, out value) ? float.Parse(value, CultureInfo.InvariantCulture) : defaultValue;
+        return Data.TryGetValue(key, out value) ? float.Parse(value, CultureInfo.InvariantCulture) : 0f;
     }
 
     public static void SaveToDisk()

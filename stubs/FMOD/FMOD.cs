@@ -20,7 +20,6 @@ namespace FMOD.Studio
         public bool isValid() => handle != 0 && FMODUnity.RuntimeManager.instances.ContainsKey(handle);
         public RESULT start() => Set(PLAYBACK_STATE.PLAYING);
         public RESULT stop(STOP_MODE mode) => Set(PLAYBACK_STATE.STOPPED);
-        public string path => isValid() ? FMODUnity.RuntimeManager.instances[handle].path : null;
         public RESULT release() { if (!isValid()) return RESULT.ERR_INVALID_HANDLE; FMODUnity.RuntimeManager.instances[handle].released = true; return RESULT.OK; }
         public RESULT getPlaybackState(out PLAYBACK_STATE state)
         {
@@ -49,7 +48,6 @@ namespace FMOD.Studio
             FMODUnity.RuntimeManager.mutedBuses[path] = mute;
             return RESULT.OK;
         }
-        public RESULT getMute(out bool mute) { FMODUnity.RuntimeManager.mutedBuses.TryGetValue(path ?? "", out mute); return RESULT.OK; }
         public RESULT stopAllEvents(STOP_MODE mode)
         {
             // Every event sits under the master bus "bus:/"; music events under "bus:/MUSIC".

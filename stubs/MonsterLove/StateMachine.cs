@@ -6,21 +6,21 @@ using UnityEngine;
 
 namespace MonsterLove.StateMachine
 {
-    /// <summary>How a change made while an Enter or Exit coroutine still runs is handled.</summary>
+    /// <summary>How a change made while an Enter coroutine still runs is handled.</summary>
     public enum StateTransition
     {
-        /// <summary>Waits until the running Enter/Exit coroutine has ended, then changes.</summary>
+        /// <summary>Waits until the running Enter coroutine has ended, then changes.</summary>
         Safe,
-        /// <summary>Stops the running Enter/Exit coroutine and changes at once.</summary>
+        /// <summary>Stops the running Enter coroutine and changes at once.</summary>
         Overwrite,
     }
 
     /// <summary>
     /// A state machine over the enum T, driven by methods of its owner found by name, public or
     /// private: <c>Dash_Enter</c>, <c>Dash_Update</c>, <c>Dash_Exit</c> for the state Dash.
-    /// ChangeState runs the old state's Exit, then the new state's Enter; an Enter or Exit that
-    /// returns IEnumerator runs as a coroutine on the owner, and the machine counts as "in
-    /// transition" until it ends. The current state's _Update runs every frame right after the
+    /// ChangeState runs the old state's Exit, then the new state's Enter; an Enter that returns
+    /// IEnumerator runs as a coroutine on the owner, and the machine counts as "in transition"
+    /// until it ends. The current state's _Update runs every frame right after the
     /// owner's Update (not while a transition coroutine runs), while the owner is alive, enabled,
     /// active and started. Changing to the state the machine is in exits and enters it again.
     /// </summary>
@@ -33,8 +33,6 @@ namespace MonsterLove.StateMachine
         bool hasState;
         Transition transition;
         readonly Queue<T> waiting = new Queue<T>();
-        readonly Queue<(T state, StateTransition mode)> deferred = new Queue<(T, StateTransition)>();
-        bool changing;
 
         StateMachine(MonoBehaviour owner)
         {
@@ -58,9 +56,6 @@ namespace MonsterLove.StateMachine
 
         public void ChangeState(T newState, StateTransition transitionMode)
         {
-            // Asked from inside an Enter or Exit that is running right now: done once that returns.
-            if (changing) { deferred.Enqueue((newState, transitionMode)); return; }
-
             if (InTransition)
             {
                 if (transitionMode == StateTransition.Safe) { waiting.Enqueue(newState); return; }
@@ -78,50 +73,22 @@ namespace MonsterLove.StateMachine
             {
                 // A transition coroutine stopped from outside (owner disabled, StopAllCoroutines)
                 // counts as ended.
-                if (transition != null && transition.coroutine != null && transition.coroutine.done) EndTransition(transition);
+                if (transition != null && transition.coroutine != null && transition.coroutine.done) EndTransition();
                 return transition != null;
             }
         }
 
         void Change(T next)
         {
-            changing = true;
-            try
-            {
-                if (hasState && Call(current, "_Exit") is IEnumerator exit)
-                {
-                    // The new state is entered once the Exit coroutine has ended.
-                    StartTransition(exit, () => Enter(next));
-                    return;
-                }
-                Enter(next);
-            }
-            finally
-            {
-                changing = false;
-            }
-            RunDeferred();
-        }
-
-        void Enter(T next)
-        {
+            if (hasState) Call(current, "_Exit");
             current = next;
             hasState = true;
-            if (Call(next, "_Enter") is IEnumerator enter) StartTransition(enter, null);
+            if (Call(next, "_Enter") is IEnumerator enter) StartTransition(enter);
         }
 
-        void RunDeferred()
+        void StartTransition(IEnumerator routine)
         {
-            while (deferred.Count > 0 && !changing)
-            {
-                var (state, mode) = deferred.Dequeue();
-                ChangeState(state, mode);
-            }
-        }
-
-        void StartTransition(IEnumerator routine, Action after)
-        {
-            Transition t = new Transition { after = after };
+            Transition t = new Transition();
             transition = t;
             Coroutine c = owner.StartCoroutine(Run(t, routine));
             // The routine may have ended inside StartCoroutine already.
@@ -131,18 +98,13 @@ namespace MonsterLove.StateMachine
         IEnumerator Run(Transition t, IEnumerator routine)
         {
             yield return routine;
-            if (transition == t) EndTransition(t);
+            if (transition == t) EndTransition();
         }
 
-        void EndTransition(Transition t)
+        void EndTransition()
         {
             transition = null;
-            bool wasChanging = changing;
-            changing = true;
-            try { t.after?.Invoke(); }
-            finally { changing = wasChanging; }
-            if (!changing) RunDeferred();
-            if (!InTransition && waiting.Count > 0) ChangeState(waiting.Dequeue(), StateTransition.Safe);
+            if (waiting.Count > 0) ChangeState(waiting.Dequeue(), StateTransition.Safe);
         }
 
         object Call(T state, string suffix) => owner ? Host.Send(owner, names[state] + suffix) : null;
@@ -160,7 +122,6 @@ namespace MonsterLove.StateMachine
         sealed class Transition
         {
             public Coroutine coroutine;
-            public Action after;
         }
     }
 

@@ -138,7 +138,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         {
             public float start, duration;
             public Vector2 strength;
-            public bool unscaled;
         }
 
         readonly List<Running> shakes = new List<Running>();
@@ -161,17 +160,15 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         public void Shake(float duration, Vector2 strength, int vibrato = 10, float randomness = 0.1f, float initialAngle = -1f, Vector3 rotation = default(Vector3), float smoothness = 0.1f, bool ignoreTimeScale = false)
         {
             if (duration <= 0f) return;
-            shakes.Add(new Running { start = Now(ignoreTimeScale), duration = duration, strength = strength, unscaled = ignoreTimeScale });
+            shakes.Add(new Running { start = Time.time, duration = duration, strength = strength });
         }
-
-        static float Now(bool unscaled) => unscaled ? Time.unscaledTime : Time.time;
 
         /// <summary>This frame's shake offset (the same value for every call in one frame).</summary>
         public Vector2 CurrentOffset()
         {
             if (offsetFrame == Time.frameCount) return offset;
             offsetFrame = Time.frameCount;
-            shakes.RemoveAll(s => Now(s.unscaled) - s.start >= s.duration);
+            shakes.RemoveAll(s => Time.time - s.start >= s.duration);
             offset = Vector2.zero;
             foreach (Running s in shakes)
                 offset += new Vector2(Random.Range(-s.strength.x, s.strength.x), Random.Range(-s.strength.y, s.strength.y));

@@ -19,7 +19,6 @@ namespace UnityEngine.EventSystems
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public Vector2 screenPosition;
     }
 
     public class EventSystem : MonoBehaviour
@@ -32,7 +31,6 @@ namespace UnityEngine.EventSystems
                 if (!currentSystem) currentSystem = FindObjectOfType<EventSystem>();
                 return currentSystem;
             }
-            set { currentSystem = value; }
         }
 
         void OnEnable() { currentSystem = this; }
@@ -48,7 +46,7 @@ namespace UnityEngine.EventSystems
                 if (!g.enabled || !g.raycastTarget || !(g.transform is RectTransform rt)) continue;
                 if (g.GetComponentsInParent<CanvasGroup>().Any(cg => !cg.blocksRaycasts)) continue;
                 if (rt.ScreenRect.Contains(eventData.position))
-                    raycastResults.Add(new RaycastResult { gameObject = g.gameObject, screenPosition = eventData.position });
+                    raycastResults.Add(new RaycastResult { gameObject = g.gameObject });
             }
         }
 

@@ -126,7 +126,6 @@ namespace UnityEngine
         public static void Step()
         {
             if (HasQuit) return;
-            Time.unscaledDeltaTime = FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.unscaledTime += FrameTime;

@@ -28,7 +28,6 @@ namespace UnityEngine
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
-        internal static readonly HashSet<string> buttonsDown = new HashSet<string>();
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         internal static Touch[] currentTouches = new Touch[0];
 
@@ -43,14 +42,14 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => keysUp.Contains(KeyCode.Mouse0 + button);
 
         // Virtual buttons and axes come from the game's input settings file (InputManager.txt).
-        public static bool GetButtonDown(string name) => buttonsDown.Contains(name) || InputSettings.Keys(name).Any(keysDown.Contains);
+        public static bool GetButtonDown(string name) => InputSettings.Keys(name).Any(keysDown.Contains);
         public static bool GetButton(string name) => InputSettings.Keys(name).Any(keysHeld.Contains);
         public static float GetAxisRaw(string name) => axes.TryGetValue(name, out float v) ? v : InputSettings.Axis(name, keysHeld);
         public static float GetAxis(string name) => GetAxisRaw(name);
 
         internal static void Clear()
         {
-            keysDown.Clear(); keysHeld.Clear(); keysUp.Clear(); buttonsDown.Clear(); axes.Clear();
+            keysDown.Clear(); keysHeld.Clear(); keysUp.Clear(); axes.Clear();
             currentTouches = new Touch[0];
         }
     }

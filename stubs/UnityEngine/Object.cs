@@ -236,7 +236,6 @@ namespace UnityEngine
                 if (value && this is MonoBehaviour m2 && gameObjectRef != null && gameObjectRef.activeInHierarchy) Host.EnsureAwake(m2);
             }
         }
-        public bool isActiveAndEnabled => enabledFlag && gameObjectRef != null && gameObjectRef.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

@@ -48,7 +48,7 @@ namespace UnityEngine
 
     [Flags] public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4 }
 
-    public enum ForceMode2D { Force = 0, Impulse = 1 }
+    public enum ForceMode2D { Impulse = 1 }
 
     public sealed class Rigidbody2D : Component
     {
@@ -61,7 +61,7 @@ namespace UnityEngine
 
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            velocity += mode == ForceMode2D.Impulse ? force / Mass : force / Mass * Time.deltaTime;
+            velocity += force / Mass;
         }
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Social API (UnityEngine.Social, UnityEngine.SocialPlatforms): a local sign-in that succeeds; reported achievements and scores kept in memory; the platform UI calls logged.
+// Stand-in for Unity's Social API (UnityEngine.Social, UnityEngine.SocialPlatforms): a local sign-in that succeeds; reported achievements kept in memory; the platform UI calls logged.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,12 +14,9 @@ namespace UnityEngine
         /// <summary>Achievement id → the highest progress (percent) reported for it.</summary>
         public static readonly Dictionary<string, double> ReportedAchievements = new Dictionary<string, double>();
 
-        /// <summary>Every score reported, oldest first.</summary>
-        public static readonly List<(string board, long score)> ReportedScores = new List<(string, long)>();
-
         static Social()
         {
-            Host.OnReset += () => { user.authenticated = false; ReportedAchievements.Clear(); ReportedScores.Clear(); };
+            Host.OnReset += () => { user.authenticated = false; ReportedAchievements.Clear(); };
         }
 
         public static ILocalUser localUser => user;
@@ -32,7 +29,6 @@ namespace UnityEngine
 
         public static void ReportScore(long score, string board, Action<bool> callback)
         {
-            ReportedScores.Add((board, score));
             callback?.Invoke(true);
         }
 
@@ -45,7 +41,7 @@ namespace UnityEngine
         /// <summary>The achievements reported so far.</summary>
         public static void LoadAchievements(Action<IAchievement[]> callback)
         {
-            callback?.Invoke(ReportedAchievements.Select(a => (IAchievement)new Achievement(a.Key, a.Value)).ToArray());
+            callback?.Invoke(ReportedAchievements.Select(a => (IAchievement)new Achievement(a.Key)).ToArray());
         }
 
         public static void ShowAchievementsUI() { Debug.Log("Social: achievements UI"); }
@@ -79,8 +75,6 @@ namespace UnityEngine.SocialPlatforms
     public interface IAchievement
     {
         string id { get; }
-        double percentCompleted { get; }
-        bool completed { get; }
     }
 }
 
@@ -101,12 +95,10 @@ namespace UnityEngine.SocialPlatforms.Impl
         }
     }
 
-    /// <summary>An achievement as reported: its id and progress in percent (100 = completed).</summary>
+    /// <summary>An achievement as reported: its id.</summary>
     public class Achievement : IAchievement
     {
-        public Achievement(string id, double percentCompleted) { this.id = id; this.percentCompleted = percentCompleted; }
+        public Achievement(string id) { this.id = id; }
         public string id { get; }
-        public double percentCompleted { get; }
-        public bool completed => percentCompleted >= 100.0;
     }
 }

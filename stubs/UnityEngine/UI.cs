@@ -12,9 +12,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly System.Collections.Generic.Dictionary<string, float> floats = new System.Collections.Generic.Dictionary<string, float>();
-        public void SetFloat(string property, float value) { floats[property] = value; }
-        public float GetFloat(string property) => floats.TryGetValue(property, out float v) ? v : 0f;
+        public void SetFloat(string property, float value) { }
     }
 
     public sealed class Canvas : Behaviour { }
