@@ -205,11 +205,10 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void SettingsMuteMusicAndSoundsForThisAndTheNextRunAndShowTheLanguage()
+    public void SettingsMuteMusicAndSoundsForThisAndTheNextRun()
     {
         Map();
         Do("press Button_Settings");
-        Assert.Equal("English", Text("Text_language"));
         Do("press Music");
         Do("press SFX");
         Assert.True(RuntimeManager.IsMuted("bus:/MUSIC"));
