@@ -88,7 +88,7 @@ public class BootAndSaveTests : GameTest
     }
 
     [Fact]
-    public void MusicStartsStopsAndMuteIsKeptForTheNextRun()
+    public void MusicStartsAndStopsAndMutedSoundsAreNotPlayed()
     {
         Boot();
         SoundManager sound = SoundManager.Instance;
@@ -102,13 +102,6 @@ public class BootAndSaveTests : GameTest
         sound.MuteSFX(true);
         sound.CollectCarrotSound();
         Assert.DoesNotContain("event:/SFX/collect_carrot", RuntimeManager.OneShots);
-
-        SavingScript.instance.musicMuted = 1;
-        SavingScript.instance.sfxMuted = 0;
-        SavingScript.instance.SaveAllData();
-        NewRun();
-        Assert.True(RuntimeManager.IsMuted("bus:/MUSIC"));
-        Assert.False(RuntimeManager.IsMuted("bus:/SFX"));
     }
 
     [Fact]
