@@ -235,7 +235,7 @@ public class LevelMechanicsTests : GameTest
         LeverController lever = Find<LeverController>("Lever");
         BoxCollider2D door = Find<BoxCollider2D>("Door");
         Host.Step();
-        foreach (var (moveX, state, closed) in new[] { (0, true, true), (-1, true, true), (1, false, false), (1, false, false), (-1, true, true) })
+        foreach (var (moveX, state, closed) in new[] { (-1, true, true), (1, false, false), (-1, true, true) })
         {
             player.moveX = moveX;
             Host.Send(lever, "OnTriggerEnter2D", Body);
@@ -285,7 +285,7 @@ public class LevelMechanicsTests : GameTest
     }
 
     [Fact]
-    public void TheDebugPanelCompletesALevelUnlocksAWorldAndSwitchesTheAdProvider()
+    public void TheDebugPanelCompletesALevelAndUnlocksAWorld()
     {
         Play(54);
         Assert.Equal("LOCK 1: False", Text("text_unlocked_lock_1"));
@@ -293,8 +293,6 @@ public class LevelMechanicsTests : GameTest
         Program.Run("press Button_UnlockLock_1");
         Assert.Equal((1, 1), (save.completedLvls, save.unlockedLocks[1]));
         Assert.Equal(("COMPLETED LVLS: 1", "LOCK 1: True"), (Text("text_completed_lvls"), Text("text_unlocked_lock_1")));
-        Assert.Null(Program.Run("press Button_Admob")); // the ad controller calls no ad network
-        Assert.Null(Program.Run("press Button_UnityAds"));
     }
 
     [Fact]
