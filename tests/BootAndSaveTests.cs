@@ -76,15 +76,15 @@ public class BootAndSaveTests : GameTest
     {
         Boot();
         SavingScript.instance.timerGift = 5000;
-        Host.Run(3f);
-        Assert.InRange(SavingScript.instance.timerGift, 4997, 4998);
+        Host.Run(30f);
+        Assert.Equal(4970, SavingScript.instance.timerGift);
         SavingScript.instance.SaveAllData();
         // The game was closed an hour ago.
         SaveSystem.SetString("DateString", DateTime.Now.AddHours(-1).ToBinary().ToString());
         SaveSystem.SaveToDisk();
 
         NewRun();
-        Assert.InRange(SavingScript.instance.timerGift, 4997 - 3600 - 2, 4998 - 3600);
+        Assert.InRange(SavingScript.instance.timerGift, 4970 - 3600 - 2, 4970 - 3600);
     }
 
     [Fact]

@@ -25,6 +25,7 @@ namespace UnityEngine
         static int pendingLoad = -1;
         static AsyncOperation pendingOp;
         static Dictionary<FieldInfo, object> staticSnapshot;
+        static double clock; // Time.time summed in double: summed in float it falls behind the frames and a 1 s wait takes 61
 
         internal static int activeScene = -1;
         internal static string[] layerNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Ground", "Player", "Enemy", "Solid", "OneWay", "Collectible" };
@@ -127,7 +128,7 @@ namespace UnityEngine
         {
             if (HasQuit) return;
             Time.deltaTime = FrameTime * Time.timeScale;
-            Time.time += Time.deltaTime;
+            Time.time = (float)(clock += Time.deltaTime);
             Time.unscaledTime += FrameTime;
             Time.realtimeSinceStartup += FrameTime;
             Time.frameCount++;
@@ -538,7 +539,7 @@ namespace UnityEngine
             foreach (GameObject g in objects.ToList()) { foreach (Component c in g.components) Kill(c); g.destroyed = true; }
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); timedDestroys.Clear(); destroyQueue.Clear(); frameFeeds.Clear();
             pendingLoad = -1; pendingOp = null; activeScene = -1; HasQuit = false; building = false;
-            Time.time = 0; Time.unscaledTime = 0; Time.realtimeSinceStartup = 0; Time.frameCount = 0; Time.timeScale = 1f; Time.deltaTime = 0;
+            Time.time = 0; clock = 0; Time.unscaledTime = 0; Time.realtimeSinceStartup = 0; Time.frameCount = 0; Time.timeScale = 1f; Time.deltaTime = 0;
             Input.Clear();
             foreach (var s in staticSnapshot) s.Key.SetValue(null, s.Value);
             OnReset?.Invoke();
