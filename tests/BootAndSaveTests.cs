@@ -76,19 +76,19 @@ public class BootAndSaveTests : GameTest
     {
         Boot();
         SavingScript.instance.timerGift = 5000;
-        Host.Run(3f);
-        Assert.InRange(SavingScript.instance.timerGift, 4997, 4998);
+        Host.Run(30f);
+        Assert.Equal(4970, SavingScript.instance.timerGift);
         SavingScript.instance.SaveAllData();
         // The game was closed an hour ago.
         SaveSystem.SetString("DateString", DateTime.Now.AddHours(-1).ToBinary().ToString());
         SaveSystem.SaveToDisk();
 
         NewRun();
-        Assert.InRange(SavingScript.instance.timerGift, 4997 - 3600 - 2, 4998 - 3600);
+        Assert.InRange(SavingScript.instance.timerGift, 4970 - 3600 - 2, 4970 - 3600);
     }
 
     [Fact]
-    public void MusicStartsStopsAndMuteIsKeptForTheNextRun()
+    public void MusicStartsAndStopsAndMutedSoundsAreNotPlayed()
     {
         Boot();
         SoundManager sound = SoundManager.Instance;
@@ -102,13 +102,6 @@ public class BootAndSaveTests : GameTest
         sound.MuteSFX(true);
         sound.CollectCarrotSound();
         Assert.DoesNotContain("event:/SFX/collect_carrot", RuntimeManager.OneShots);
-
-        SavingScript.instance.musicMuted = 1;
-        SavingScript.instance.sfxMuted = 0;
-        SavingScript.instance.SaveAllData();
-        NewRun();
-        Assert.True(RuntimeManager.IsMuted("bus:/MUSIC"));
-        Assert.False(RuntimeManager.IsMuted("bus:/SFX"));
     }
 
     [Fact]

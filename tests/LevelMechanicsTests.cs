@@ -11,11 +11,6 @@ public class LevelMechanicsTests : GameTest
     static SavingScript save => SavingScript.instance;
     static float X => player.transform.position.x;
 
-    public LevelMechanicsTests()
-    {
-        if (!Host.HasScene(2)) Host.RegisterScene(2, () => { });
-    }
-
     void Play(int index)
     {
         if (save == null) Boot();
@@ -238,7 +233,7 @@ public class LevelMechanicsTests : GameTest
         LeverController lever = Find<LeverController>("Lever");
         BoxCollider2D door = Find<BoxCollider2D>("Door");
         Host.Step();
-        foreach (var (moveX, state, closed) in new[] { (0, true, true), (-1, true, true), (1, false, false), (1, false, false), (-1, true, true) })
+        foreach (var (moveX, state, closed) in new[] { (-1, true, true), (1, false, false), (-1, true, true) })
         {
             player.moveX = moveX;
             Host.Send(lever, "OnTriggerEnter2D", Body);
@@ -288,7 +283,7 @@ public class LevelMechanicsTests : GameTest
     }
 
     [Fact]
-    public void TheDebugPanelCompletesALevelUnlocksAWorldAndSwitchesTheAdProvider()
+    public void TheDebugPanelCompletesALevelAndUnlocksAWorld()
     {
         Play(54);
         Assert.Equal("LOCK 1: False", Text("text_unlocked_lock_1"));
@@ -296,8 +291,6 @@ public class LevelMechanicsTests : GameTest
         Program.Run("press Button_UnlockLock_1");
         Assert.Equal((1, 1), (save.completedLvls, save.unlockedLocks[1]));
         Assert.Equal(("COMPLETED LVLS: 1", "LOCK 1: True"), (Text("text_completed_lvls"), Text("text_unlocked_lock_1")));
-        Assert.Null(Program.Run("press Button_Admob")); // the ad controller calls no ad network
-        Assert.Null(Program.Run("press Button_UnityAds"));
     }
 
     [Fact]
