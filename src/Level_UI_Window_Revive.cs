@@ -142,6 +142,7 @@ public class Level_UI_Window_Revive : MonoBehaviour
         // Clearing the flag stops ReviveTimer, so an expiring countdown cannot show the game-over
         // panel after the player has respawned.
         timerActive = false;
+        CancelInvoke("StartTimer");//Nor may a countdown that has not begun yet start after the revive
 
         //Turn a following sprite to the correct side - to the side we are looking when we continue
         if (GameManager.instance.LevelSpawnPoint.GetComponent<Checkpoint>() != null)

@@ -142,6 +142,19 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void AReviveBeforeTheCountdownHasBegunIsNotFollowedByGameOver()
+    {
+        Play();
+        save.carrots = 20;
+        Host.Tap();
+        Host.Run(0.5f);
+        player.Die();
+        Press("Button_ReviveCarrots"); // within the 0.8 s before the countdown
+        Host.Run(6f);
+        Assert.False(Shown(ui.panel_gameOver) || player.playerDead);
+    }
+
+    [Fact]
     public void GameOverButtonsOpenTheVillageAndTheMap()
     {
         Play();
