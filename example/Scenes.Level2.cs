@@ -55,10 +55,11 @@ public static partial class Scenes
                 Box("ExitDoor", new Vector2(60, 8), new Vector2(8, 16), 0, true).gameObject.AddComponent<Door>();
                 break;
             case 6:
-                // The cannon fires left along the bunny's way; the fireballs go out at a wall of "Floor" behind the spawn point.
+                // The cannon beside the spawn point fires right, away from the waiting bunny; the fireballs go out at a
+                // wall of "Floor" inside the wall at the end, so the bunny coming back jumps the ones on their way there.
                 manager.prefab_fireball.GetComponent<CircleCollider2D>().radius = 3;
-                Set(Add<Animator>("Cannon", null, new Vector3(72, 0)).gameObject.AddComponent<Level_Canon>(), ("direction", -1), ("coolDown", 1f));
-                Box("Wall_Fireball", new Vector2(-16, 16), new Vector2(8, 32), solid).tag = "Floor";
+                Set(Add<Animator>("Cannon", null, new Vector3(16, 0)).gameObject.AddComponent<Level_Canon>(), ("direction", 1), ("coolDown", 1f));
+                Box("Wall_Fireball", new Vector2(84, 16), new Vector2(8, 32), solid).tag = "Floor";
                 break;
             case 7:
                 Level_FireWheel wheel = Add<Level_FireWheel>("FireWheel", null, new Vector3(48, 8));

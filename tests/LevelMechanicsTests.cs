@@ -226,10 +226,10 @@ public class LevelMechanicsTests : GameTest
         Play(9);
         GameObject first = Level_Manager.Instance.fireballs[0];
         Until(() => first.activeSelf);
-        Until(() => !first.activeSelf); // 0.6 s after it met the wall of "Floor"
-        Assert.True(first.transform.position.x < -10);
+        Until(() => !first.activeSelf); // 0.6 s after it met the wall of "Floor" at the end
+        Assert.True(first.transform.position.x > 80 && !player.playerDead); // it flies away from the bunny waiting for the tap
         Until(() => first.activeSelf);
-        Assert.Equal(new Vector3(66, 11), first.transform.position);
+        Assert.Equal(new Vector3(22, 11), first.transform.position);
         Assert.Equal(2, Level_Manager.Instance.fireballs.Count);
     }
 
