@@ -87,11 +87,13 @@ public static partial class Scenes
                 Castle2(player, camera, canvas);
                 break;
             case 30:
+                // The castle-3 trigger fills the end of the way: the bunny turns at the wall inside it and the
+                // dialogue stops it there, so it leaves the trigger once, on its way back to the flag.
                 Lengthen(400);
                 GameObject boss3 = Make("Boss_3", null, new Vector3(300, 16));
                 boss3.AddComponent<SpriteRenderer>();
                 boss3.SetActive(false);
-                Set(Box("Castle_3", new Vector2(40, 16), new Vector2(8, 32), 0, true).gameObject.AddComponent<CutScene_lvl_3_castle>(), ("boss", boss3));
+                Set(Box("Castle_3", new Vector2(352, 16), new Vector2(96, 32), 0, true).gameObject.AddComponent<CutScene_lvl_3_castle>(), ("boss", boss3));
                 Dialogue<DialogueControllerBoss3>(canvas, 2);
                 break;
             case 50:
