@@ -169,6 +169,10 @@ public static partial class Scenes
         BoxCollider2D body = Box("Worm", new Vector2(280, 8), new Vector2(32, 16), LayerMask.NameToLayer("Enemy"));
         body.gameObject.AddComponent<Rigidbody2D>().isKinematic = true;
         body.gameObject.AddComponent<WormEnemy>().solid_layer = 1 << solid;
+        // A trigger of its size on a child kills on contact, as Boss_1's body does.
+        BoxCollider2D killer = Box("Worm_Body", new Vector2(280, 8), new Vector2(32, 16), LayerMask.NameToLayer("Enemy"), true);
+        killer.transform.SetParent(body.transform, true);
+        killer.gameObject.AddComponent<Level_KillPlayer>();
         Cutscene_lvl_2_castle cutscene = Box("Castle_2", new Vector2(40, 16), new Vector2(8, 32), 0, true).gameObject.AddComponent<Cutscene_lvl_2_castle>();
         Set(cutscene, ("boss", body.gameObject));
         cutscene.doors = doors.gameObject;
