@@ -55,10 +55,11 @@ public static partial class Scenes
                 Box("ExitDoor", new Vector2(60, 8), new Vector2(8, 16), 0, true).gameObject.AddComponent<Door>();
                 break;
             case 6:
-                // The cannon fires left along the bunny's way; the fireballs go out at a wall of "Floor" behind the spawn point.
+                // The cannon beside the spawn point fires right, away from the waiting bunny; the fireballs go out at a
+                // wall of "Floor" inside the wall at the end, so the bunny coming back jumps the ones on their way there.
                 manager.prefab_fireball.GetComponent<CircleCollider2D>().radius = 3;
-                Set(Add<Animator>("Cannon", null, new Vector3(72, 0)).gameObject.AddComponent<Level_Canon>(), ("direction", -1), ("coolDown", 1f));
-                Box("Wall_Fireball", new Vector2(-16, 16), new Vector2(8, 32), solid).tag = "Floor";
+                Set(Add<Animator>("Cannon", null, new Vector3(16, 0)).gameObject.AddComponent<Level_Canon>(), ("direction", 1), ("coolDown", 1f));
+                Box("Wall_Fireball", new Vector2(84, 16), new Vector2(8, 32), solid).tag = "Floor";
                 break;
             case 7:
                 Level_FireWheel wheel = Add<Level_FireWheel>("FireWheel", null, new Vector3(48, 8));
@@ -86,11 +87,13 @@ public static partial class Scenes
                 Castle2(player, camera, canvas);
                 break;
             case 30:
+                // The castle-3 trigger fills the end of the way: the bunny turns at the wall inside it and the
+                // dialogue stops it there, so it leaves the trigger once, on its way back to the flag.
                 Lengthen(400);
                 GameObject boss3 = Make("Boss_3", null, new Vector3(300, 16));
                 boss3.AddComponent<SpriteRenderer>();
                 boss3.SetActive(false);
-                Set(Box("Castle_3", new Vector2(40, 16), new Vector2(8, 32), 0, true).gameObject.AddComponent<CutScene_lvl_3_castle>(), ("boss", boss3));
+                Set(Box("Castle_3", new Vector2(352, 16), new Vector2(96, 32), 0, true).gameObject.AddComponent<CutScene_lvl_3_castle>(), ("boss", boss3));
                 Dialogue<DialogueControllerBoss3>(canvas, 2);
                 break;
             case 50:
@@ -166,6 +169,10 @@ public static partial class Scenes
         BoxCollider2D body = Box("Worm", new Vector2(280, 8), new Vector2(32, 16), LayerMask.NameToLayer("Enemy"));
         body.gameObject.AddComponent<Rigidbody2D>().isKinematic = true;
         body.gameObject.AddComponent<WormEnemy>().solid_layer = 1 << solid;
+        // A trigger of its size on a child kills on contact, as Boss_1's body does.
+        BoxCollider2D killer = Box("Worm_Body", new Vector2(280, 8), new Vector2(32, 16), LayerMask.NameToLayer("Enemy"), true);
+        killer.transform.SetParent(body.transform, true);
+        killer.gameObject.AddComponent<Level_KillPlayer>();
         Cutscene_lvl_2_castle cutscene = Box("Castle_2", new Vector2(40, 16), new Vector2(8, 32), 0, true).gameObject.AddComponent<Cutscene_lvl_2_castle>();
         Set(cutscene, ("boss", body.gameObject));
         cutscene.doors = doors.gameObject;
