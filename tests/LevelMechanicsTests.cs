@@ -131,7 +131,7 @@ public class LevelMechanicsTests : GameTest
     }
 
     [Fact]
-    public void TheCastle2CutsceneClosesTheDoorsSetsTheWormChasingAndTheWinClearsTheLockTiles()
+    public void TheCastle2CutsceneClosesTheDoorsSetsTheWormChasingItsCatchKillsAndTheWinClearsTheLockTiles()
     {
         Play(23);
         Transform worm = GameObject.Find("Worm").transform;
@@ -145,6 +145,9 @@ public class LevelMechanicsTests : GameTest
         Host.Run(1f);
         Assert.True(worm.position.x < 200 && worm.localScale.x < 0);
         Assert.Equal("BossHudShowLifebar", Find<Animator>("Hud_Fight").CurrentState);
+        Until(() => player.playerDead); // caught by the worm
+        Host.Run(1f);
+        Assert.True(Shown("Panel_Revive"));
 
         Host.Send(Cutscene_lvl_2_castle.Instance, "BossDefeated"); // as the boss's defeat would
         Assert.False(PixelCameraController.instance.canFollow);

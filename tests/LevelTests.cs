@@ -120,32 +120,20 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void BeforeTheCheckpointTheBunnyComesBackAtTheSpawnPointRunningRight()
+    public void BeforeTheCheckpointTheBunnyComesBackAtTheSpawnPointRunningRightAndAQuickReviveLeavesNoCountdown()
     {
         Play();
         save.carrots = 20;
         Host.Tap();
         Host.Run(0.5f);
         player.Die(); // as a hazard does
-        Press("Button_ReviveCarrots");
-        Host.Run(0.6f);
+        Press("Button_ReviveCarrots"); // within the 0.8 s before the countdown begins
+        Host.Run(6f);
+        Assert.False(Shown(ui.panel_gameOver));
         Assert.Equal(new Vector3(0, 8), player.transform.position);
         Host.Tap();
         Host.Run(0.2f);
         Assert.Equal(1, player.moveX);
-    }
-
-    [Fact]
-    public void AReviveBeforeTheCountdownHasBegunIsNotFollowedByGameOver()
-    {
-        Play();
-        save.carrots = 20;
-        Host.Tap();
-        Host.Run(0.5f);
-        player.Die();
-        Press("Button_ReviveCarrots"); // within the 0.8 s before the countdown
-        Host.Run(6f);
-        Assert.False(Shown(ui.panel_gameOver) || player.playerDead);
     }
 
     [Fact]
