@@ -129,7 +129,6 @@ namespace UnityEngine
             if (HasQuit) return;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time = (float)(clock += Time.deltaTime);
-            Time.unscaledTime += FrameTime;
             Time.realtimeSinceStartup += FrameTime;
             Time.frameCount++;
 
@@ -539,7 +538,7 @@ namespace UnityEngine
             foreach (GameObject g in objects.ToList()) { foreach (Component c in g.components) Kill(c); g.destroyed = true; }
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); timedDestroys.Clear(); destroyQueue.Clear(); frameFeeds.Clear();
             pendingLoad = -1; pendingOp = null; activeScene = -1; HasQuit = false; building = false;
-            Time.time = 0; clock = 0; Time.unscaledTime = 0; Time.realtimeSinceStartup = 0; Time.frameCount = 0; Time.timeScale = 1f; Time.deltaTime = 0;
+            Time.time = 0; clock = 0; Time.realtimeSinceStartup = 0; Time.frameCount = 0; Time.timeScale = 1f; Time.deltaTime = 0;
             Input.Clear();
             foreach (var s in staticSnapshot) s.Key.SetValue(null, s.Value);
             OnReset?.Invoke();
