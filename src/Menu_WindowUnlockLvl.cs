@@ -84,6 +84,7 @@ public class Menu_WindowUnlockLvl : MonoBehaviour
         // The build index is the waypoint's lvlNumber + 2. For example, lvlNumber 3 loads scene 5.
         loadingScreenController.StartLoading(waypointController.lvlNumber + 2, true);
         savingScript.actualPlayingLvl = waypointController.lvlNumber - 1;
+        savingScript.targetLvl = waypointController.lvlNumber - 1;
         savingScript.activeLvl = -1;
     }
     public void WatchAD()

@@ -114,6 +114,36 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void PlayPreviousOnAFirstRunPlaysLevel0WhoseVictorySavesItsStarAndSendsTheBunnyOnToLevel1()
+    {
+        Boot();
+        Host.LoadScene(2);
+        Host.Run(0.2f);
+        Do("tap Waypoint_1");
+        Do("press Button_PlayPrevious");
+        void Win()
+        {
+            Host.Run(1f);
+            Assert.Equal(3, Host.ActiveScene);
+            Host.Tap();
+            Host.Run(5.3f);
+            Host.Tap(); // jump and double jump over the spikes
+            Host.Run(0.1f);
+            Host.Tap();
+            Host.Run(3f);
+        }
+        Win();
+        Do("press Button_VictoryRestart");
+        Win();
+        Do("press Button_VictoryHome");
+        Host.Run(5f);
+        Assert.Equal(2, Host.ActiveScene);
+        Assert.Equal(1, Save.starsCollected[0]);
+        Assert.Equal(1, Save.targetLvl);
+        Assert.Equal(1, Save.activeLvl);
+    }
+
+    [Fact]
     public void TapOnALevelUnderAnOpenWindowSelectsNothing()
     {
         Map(s => s.completedLvls = 2);
