@@ -378,6 +378,7 @@ public class Level_UI : MonoBehaviour
             if (!visible_revivePanel)
             {
                 visible_revivePanel = true;
+                CancelInvoke("HideRevivePanel");
 
                 canvasGroup_revive.alpha = 1f;
                 canvasGroup_revive.interactable = true;

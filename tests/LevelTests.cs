@@ -123,17 +123,25 @@ public class LevelTests : GameTest
     public void BeforeTheCheckpointTheBunnyComesBackAtTheSpawnPointRunningRightAndAQuickReviveLeavesNoCountdown()
     {
         Play();
-        save.carrots = 20;
+        save.carrots = 80;
         Host.Tap();
         Host.Run(0.5f);
         player.Die(); // as a hazard does
         Press("Button_ReviveCarrots"); // within the 0.8 s before the countdown begins
-        Host.Run(6f);
-        Assert.False(Shown(ui.panel_gameOver));
+        Host.Run(0.6f);
         Assert.Equal(new Vector3(0, 8), player.transform.position);
         Host.Tap();
         Host.Run(0.2f);
         Assert.Equal(1, player.moveX);
+
+        player.Die(); // again within 1 s of the revive, while the window's hide is pending
+        Host.Run(0.5f);
+        Assert.True(Shown(ui.panel_revive));
+        Assert.Equal("60<sprite=2>", Text(ui.panel_revive, "text_continuePrice"));
+        Assert.Null(Press("Button_ReviveCarrots"));
+        Host.Run(6f);
+        Assert.False(Shown(ui.panel_gameOver));
+        Assert.False(player.playerDead);
     }
 
     [Fact]
