@@ -74,10 +74,11 @@ public static partial class Scenes
                 break;
             case 9:
                 // The boss chases from the first tap but shows (and kills) only once the castle dialogue spawns it.
+                // The castle-1 trigger fills the end of the way, as level 30's does, so the bunny leaves it once.
                 Lengthen(400);
                 GameObject body = Boss1(400);
                 body.SetActive(false);
-                Set(Box("Castle_1", new Vector2(40, 16), new Vector2(8, 32), 0, true).gameObject.AddComponent<CutScene_lvl_1_castle>(), ("boss", body));
+                Set(Box("Castle_1", new Vector2(352, 16), new Vector2(96, 32), 0, true).gameObject.AddComponent<CutScene_lvl_1_castle>(), ("boss", body));
                 Dialogue<DialogueControllerBoss1>(canvas, 2);
                 break;
             case 41:

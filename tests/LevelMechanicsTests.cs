@@ -117,17 +117,30 @@ public class LevelMechanicsTests : GameTest
     }
 
     [Fact]
-    public void TheCastle1DialogueStopsTheBunnySpawnsTheBossAndLetsTheBunnyRunOn()
+    public void TheCastle1DialogueStopsTheBunnySpawnsTheBossAndATimedRunJumpsItToTheFlag()
     {
         Play(12);
         Host.Tap();
-        Until(() => Text("text_dialogue") != "");
+        Host.Run(5f);
+        Assert.NotEqual("", Text("text_dialogue"));
         Assert.False(player.playerStart);
-        Until(() => GameObject.Find("Boss_1_Body") != null);
+        Host.Run(4.2f);
+        Assert.NotNull(GameObject.Find("Boss_1_Body"));
         Assert.Equal(0, player.moveX);
-        Until(() => player.playerStart);
+        Host.Run(1.4f);
+        Assert.True(player.playerStart);
         Assert.Equal(1, player.moveX);
         Assert.Equal("AAAAAAAAAAAAAA.....", Text("text_dialogue"));
+
+        Host.Run(0.7f); // back from the wall: a double jump just before the boss
+        Host.Tap();
+        Host.Run(0.15f);
+        Host.Tap();
+        Host.Run(7.45f); // the spikes
+        Host.Tap();
+        Host.Run(0.1f);
+        Host.Tap();
+        Until(() => player.playerVictory); // past the trigger once more without a stop
     }
 
     [Fact]
