@@ -89,6 +89,7 @@ public class CameraMovementMenu : MonoBehaviour
     int lastDirectionalShake;
     float shakeTimer;
     Vector2 Position;
+    System.Random shakeRandom = new System.Random();
 
     int temp_M_XOffset;
     Vector3 touchOnePrev;
@@ -139,9 +140,9 @@ public class CameraMovementMenu : MonoBehaviour
 		if (!skinPanelOpened)
         {
             #region Shake
-            // Position is rebuilt from the pre-shake point every frame, so shake offsets never
-            // accumulate.
-            Position = cameraPreShake;
+            // Position follows the camera until a shake starts, then is rebuilt from the pre-shake
+            // point every frame, so shake offsets never accumulate.
+            Position = shakeTimer > 0 ? cameraPreShake : (Vector2)transform.position;
             if (shakeTimer > 0)
             {
                 // With a 0.01 s interval and frames around 16 ms, this fires almost every frame; a
@@ -152,8 +153,8 @@ public class CameraMovementMenu : MonoBehaviour
                     if (shakeDirection == Vector2.zero)
                     {
                         // Next(5) gives 0..4, so each axis offset is in -2..2 world units.
-                        shakeVector.x = (-shakePower + new System.Random().Next(shakePower * 2 + 1));
-                        shakeVector.y = (-shakePower + new System.Random().Next(shakePower * 2 + 1));
+                        shakeVector.x = (-shakePower + shakeRandom.Next(shakePower * 2 + 1));
+                        shakeVector.y = (-shakePower + shakeRandom.Next(shakePower * 2 + 1));
                     }
                     else
                     {
@@ -406,7 +407,7 @@ public class CameraMovementMenu : MonoBehaviour
 
     void MoveCameraInstantlyToPoint()
     {
-        transform.position = Vector2.MoveTowards(transform.position, instantPos, instantSpeed * Time.deltaTime);
+        transform.position = Vector3.MoveTowards(transform.position, new Vector3(instantPos.x, instantPos.y, transform.position.z), instantSpeed * Time.deltaTime);
     }
 
 

@@ -271,4 +271,20 @@ public class VillageTests : GameTest
         Reenter();
         Assert.False(Active("Hand_buyBuilding"));
     }
+
+    [Fact]
+    public void TheIntroStartedFromTheTitleShakesTheCameraWhereTheArrowsLeftIt()
+    {
+        Enter(s => s.idlePanelOpenedCount = 1);
+        Do("press Button_ArrowLeft");
+        Host.Run(2f);
+        Do("press Button_Title");
+        Host.Run(1.7f);
+        Host.Tap();
+        Host.Run(0.5f);
+        Host.Tap();
+        Host.Run(21f);
+        Assert.Equal("结束", Text("Text_skip"));
+        Assert.InRange(Camera.main.transform.position.x, -152f, -148f);
+    }
 }
