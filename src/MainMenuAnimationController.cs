@@ -315,8 +315,7 @@ public class MainMenuAnimationController : MonoBehaviour
 
         bunnyMenuController.ResetPosition();
 
-        // Count - 1 resets every carrot except the last.
-        for (int i = 0; i < carrotsObjects.Count - 1; ++i)
+        for (int i = 0; i < carrotsObjects.Count; ++i)
         {
             carrotObjectsControllers[i].ResetPosition();
         }
@@ -352,15 +351,13 @@ public class MainMenuAnimationController : MonoBehaviour
         anim_mosaic.SetTrigger("hide");
         SoundManager.Instance.SceneTransition2OutSound();
 
-        // deactivated clears before the mosaic finishes hiding, but animFinished stays true until
-        // the end, so taps in between take the intro/map branch.
+        // Both clear before the mosaic finishes hiding, so a tap from here on replays the title
+        // animation.
+        animFinished = false;
         deactivated = false;
 
         yield return new WaitForSeconds(0.8f);
         mosaic.SetActive(false);
-
-        // Clearing animFinished last lets the next tap replay the title animation.
-        animFinished = false;
 
 
         yield break;
