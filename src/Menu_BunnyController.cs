@@ -58,7 +58,7 @@ public class Menu_BunnyController : MonoBehaviour
         if (shopTimer != null){
             shopTimer.transform.localPosition = new Vector3(shopTimer.transform.localPosition.x, -50f, 0f);
         }
-        Debug.LogError("boss语录=" + I2.Loc.LocalizationManager.GetTranslation("cutscene_boss_2_0") + "   =" 
+        Debug.Log("boss语录=" + I2.Loc.LocalizationManager.GetTranslation("cutscene_boss_2_0") + "   =" 
             + I2.Loc.LocalizationManager.GetTranslation("cutscene_boss_2_1"));
     }
     void Update()

@@ -59,6 +59,7 @@ public class RewardWindow : MonoBehaviour
         canvasGroup.blocksRaycasts = true;
 
         actualRewardType = _rewardType;
+        ResetContent();
 
         // Both amount texts are reset to visible, and each case hides what it does not use. An
         // unlisted type shows both with their previous text.
@@ -127,7 +128,7 @@ public class RewardWindow : MonoBehaviour
 
         animator.Play("StoreShow");
         // Cancels a pending hide and reset from an earlier claim, so a window reopened within 1.6
-        // seconds is not closed. The earlier reward's animation object then stays active.
+        // seconds is not closed; the earlier reward's animation object was switched off above.
         CancelInvoke();
     }
 

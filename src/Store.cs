@@ -103,14 +103,15 @@ public class Store : MonoBehaviour
         CancelInvoke();
 
 
-        // Every opening re-enables the ad buttons, even if no rewarded ad is loaded and
-        // ADButtonVisibility has already finished.
-        adButton.interactable = true;
-        adButton2.interactable = true;
-        img_ad.SetActive(true);
-        img_dots.SetActive(false);
-        img_ad_2.SetActive(true);
-        img_dots_2.SetActive(false);
+        // Every opening sets the ad buttons from whether a rewarded ad is loaded now, also after
+        // ADButtonVisibility has finished.
+        bool adLoaded = adsController.IsAnyRewardedLoaded();
+        adButton.interactable = adLoaded;
+        adButton2.interactable = adLoaded;
+        img_ad.SetActive(adLoaded);
+        img_dots.SetActive(!adLoaded);
+        img_ad_2.SetActive(adLoaded);
+        img_dots_2.SetActive(!adLoaded);
 
 
 

@@ -40,7 +40,7 @@ public class SystemAchievements : MonoBehaviour
         }
     }
 
-    public void login()
+    public void login(bool showUI = false)
     {
         // The callback runs after Authenticate returns. Descriptions and achievements are loaded
         // only on success, and are used only for logging.
@@ -80,6 +80,11 @@ public class SystemAchievements : MonoBehaviour
                     else
                         Debug.Log("Error: no achievements found");
                 });
+
+                if (showUI)
+                {
+                    Social.ShowAchievementsUI();
+                }
             }
             else
                 Debug.Log("Authentication failed");
@@ -104,8 +109,7 @@ public class SystemAchievements : MonoBehaviour
             StartCoroutine(ButtonWaiter());
             if (!Social.localUser.authenticated)
             {
-                login();
-                Social.ShowAchievementsUI();
+                login(true);
             }
             else
             {
