@@ -59,6 +59,7 @@ public class FoodPopup : MonoBehaviour
     private void Awake()
     {
         rectTransform = GetComponent<RectTransform>();
+        phase2_speed = phase2_startSpeed;
     }
 
     private void Start()
@@ -102,12 +103,11 @@ public class FoodPopup : MonoBehaviour
 
         // Point 1
         int rndDir = UnityEngine.Random.Range(0, 2);
+        height = UnityEngine.Random.Range(height_min, height_max);
         if (rndDir == 0)
         {
             // The perpendicular to start-to-target, scaled by height, moves the control point off
-            // the midpoint, and the random sign picks which side the curve bulges to. height is
-            // never assigned here, so the control point stays on the midpoint unless height is set
-            // elsewhere.
+            // the midpoint, and the random sign picks which side the curve bulges to.
             point_1 = Vector3.Cross(point_3, Vector3.forward * height) + point_4;
         }
         else
@@ -174,7 +174,9 @@ public class FoodPopup : MonoBehaviour
                     dist = Vector2.Distance(transform.position, target.transform.position);
                 }
 
-                if (dist >= 0.2f)
+                // A world target's screen point can move after the curve was built, so reaching the
+                // curve's end counts as arrival too.
+                if (dist >= 0.2f && count < 1f)
                 {
                     MoveToTarget_2();
                 }

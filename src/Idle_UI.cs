@@ -246,9 +246,9 @@ public class Idle_UI : MonoBehaviour
             }
         }
 
-        if (spawnedPopUps < amount)
+        if (amount > 0)
         {
-            savingScript.food += (amount - spawnedPopUps) * _amountInOnePopup;
+            savingScript.food += amount * _amountInOnePopup;
         }
     }
 

@@ -23,6 +23,7 @@ public class Idle_UIFoodPanel : MonoBehaviour
     public int refillTimeStart;
 
     bool coroutineStarted;
+    IEnumerator refillCounter;
     public Slider slider_refillTime;
     public TextMeshProUGUI text_refillTime;
 
@@ -82,20 +83,22 @@ public class Idle_UIFoodPanel : MonoBehaviour
         }
     }
 
-    void ShowRefillPanel()
+    void ShowRefillPanel(bool addFood = true)
     {
         // The guard keeps the food reward from being granted more than once while the panel stays
         // open.
         if (!refillPanelShowed)
         {
-            // Each built house adds 2 food, so 3 houses give 6 when the slots run out.
-            savingScript.food += 2 * savingScript.buildedHouses;
+            // Each built house adds 2 food, so 3 houses give 6 when the slots run out; a load that
+            // shows the panel again adds none.
+            if (addFood) savingScript.food += 2 * savingScript.buildedHouses;
             UpdateSlider();
             refillPanelShowed = true;
             refillPanel.SetActive(true);
             if (!coroutineStarted)
             {
-                StartCoroutine(RefillCounter());
+                refillCounter = RefillCounter();
+                StartCoroutine(refillCounter);
             }
         }
     }
@@ -122,7 +125,7 @@ public class Idle_UIFoodPanel : MonoBehaviour
     }
     public void Refill()
     {         
-        StopCoroutine(RefillCounter());
+        if (refillCounter != null) StopCoroutine(refillCounter);
         coroutineStarted = false;
         refillPanel.SetActive(false);
         refillPanelShowed = false;
@@ -230,7 +233,7 @@ public class Idle_UIFoodPanel : MonoBehaviour
             }
             else
             {
-                ShowRefillPanel();
+                ShowRefillPanel(false);
             }
 
         }
