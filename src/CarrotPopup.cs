@@ -47,6 +47,7 @@ public class CarrotPopup : MonoBehaviour
     private void Awake()
     {
         rectTransform = GetComponent<RectTransform>();
+        phase2_speed = phase2_startSpeed;
     }
     void Start()
     {
@@ -138,8 +139,9 @@ public class CarrotPopup : MonoBehaviour
                     // cannot overdraw the queue.
                     if (savingScript.carrotsAmountToAdd > 0)
                     {
-                        savingScript.carrotsAmountToAdd -= amountInOnePopup;
-                        savingScript.carrots += amountInOnePopup;
+                        int amount = Mathf.Min(amountInOnePopup, savingScript.carrotsAmountToAdd);
+                        savingScript.carrotsAmountToAdd -= amount;
+                        savingScript.carrots += amount;
                         idle_UI.UpdateTexts();
                     }
                     // Speed is restored before deactivation so the reused icon starts slow again.

@@ -42,6 +42,7 @@ public class CoinPopup : MonoBehaviour
     void Awake()
     {
         rectTransform = GetComponent<RectTransform>();
+        phase2_speed = phase2_startSpeed;
     }
     // Start is called before the first frame update
     void Start()

@@ -231,6 +231,8 @@ public class Idle_HouseController : MonoBehaviour
 
         if (!panelExtended)
         {
+            CancelInvoke("SetInfoPanelMoreInactive");
+
             panel_info_more.SetActive(true);
 
             panelExtended = true;
@@ -327,6 +329,8 @@ public class Idle_HouseController : MonoBehaviour
             savingScript.coins -= upgrade_price;
 
             UpdateTexts();
+
+            UpdateSlider();
 
             idle_Controller.CountMaxChicks();
 
