@@ -84,6 +84,7 @@ public class PlayerController : MonoBehaviour
 	private bool tutorial2Opened;
 	private static Dictionary<string, int> particleTypes;
 	public bool faceRight = true;
+	private bool turnedSinceProbe;
 	public int checkPointSide = 1;
 	public int pauseInt = 1;
 
@@ -128,16 +129,18 @@ public class PlayerController : MonoBehaviour
 		groundState.isBackWall();
 		groundState.isFrontWall();
 		groundState.isCeiling();
+		turnedSinceProbe = false;
 	}
 	private void Update()
 	{
 		// Running into a front wall reverses the facing. The wall just hit becomes the back wall,
 		// which lets the wall-slide branch below take over on the next frames.
-		if (groundState.frontWallTouch)
+		if (groundState.frontWallTouch && !turnedSinceProbe)
 		{
 			// The flip is applied through faceInt further down in this frame, so the ray probes
-			// use the new side from the next FixedUpdate on.
+			// use the new side from the next FixedUpdate on; until then the old hit turns no more.
 			faceRight = !faceRight;
+			turnedSinceProbe = true;
 			blockBackRaycast = false;
 		}
 		// Wall slide happens only while airborne against the back wall, and only when no wall jump

@@ -10,6 +10,7 @@ public class ScreenShake : MonoBehaviour
 {
 
     Vector3 _originalPos;
+    bool _shaking;
     public static ScreenShake _instance;
 
     private void Awake() {
@@ -19,9 +20,9 @@ public class ScreenShake : MonoBehaviour
     public static void Shake(float duration, float amount)
     {
         Debug.Log("SHAKE");
-        // Captures the rest position before stopping any running shake, so a second call mid-shake
-        // restarts from the current offset position.
-        _instance._originalPos = _instance.transform.position;
+        // Captures the rest position only when no shake is running, so a second call mid-shake
+        // keeps the rest position of the first.
+        if (!_instance._shaking) _instance._originalPos = _instance.transform.position;
         _instance.StopAllCoroutines();
         _instance.StartCoroutine(_instance.cShake(duration, amount));
     }
@@ -30,6 +31,7 @@ public class ScreenShake : MonoBehaviour
     {
         // The loop ends on Time.time; duration is decremented below but never read again.
         float endTime = Time.time + duration;
+        _shaking = true;
 
         while (Time.time < endTime)
         {
@@ -41,6 +43,7 @@ public class ScreenShake : MonoBehaviour
         }
 
         transform.position = _originalPos;
+        _shaking = false;
     }
 
 }

@@ -305,9 +305,9 @@ public class SoundManager : MonoBehaviour
 		if (BunnyMovementMap.isValid())
 		{
 			BunnyMovementMap.getPlaybackState(out playbackState);
-			// Only a playing instance is stopped and released; one in any other state keeps its
+			// A starting or playing instance is stopped and released; a stopped one keeps its
 			// handle and the flag stays true, so Start will not create a new one.
-			if(playbackState == PLAYBACK_STATE.PLAYING)
+			if(playbackState != PLAYBACK_STATE.STOPPED)
             {
 				BunnyMovementMap.stop(STOP_MODE.IMMEDIATE);
 				var stopState = BunnyMovementMap.stop(STOP_MODE.IMMEDIATE);
@@ -338,7 +338,7 @@ public class SoundManager : MonoBehaviour
 		if (BunnySlide.isValid())
 		{
 			BunnySlide.getPlaybackState(out playbackState);
-			if (playbackState == PLAYBACK_STATE.PLAYING)
+			if (playbackState != PLAYBACK_STATE.STOPPED)
 			{
 				BunnySlide.stop(STOP_MODE.IMMEDIATE);
 				var stopState = BunnySlide.stop(STOP_MODE.IMMEDIATE);
@@ -398,8 +398,7 @@ public class SoundManager : MonoBehaviour
 		}
 		else
         {
-			// With no valid handle, falls back to stopping every event on the master bus, sound
-			// effects included.
+			// With no valid handle, falls back to stopping every event on the music bus.
 			StopAllEvents();
 
 
@@ -544,8 +543,8 @@ public class SoundManager : MonoBehaviour
 
 	void StopAllEvents()
     {
-		// "bus:/" is the master bus, so this stops every event, not only music.
-		RuntimeManager.GetBus("bus:/").stopAllEvents(STOP_MODE.IMMEDIATE);
+		// The music bus only: the movement and slide loops keep playing, as their flags say.
+		RuntimeManager.GetBus("bus:/MUSIC").stopAllEvents(STOP_MODE.IMMEDIATE);
 	}
 
 	#region MuseFX

@@ -96,6 +96,9 @@ public class BootAndSaveTests : GameTest
         Assert.Contains("event:/MUSIC/music_maps", RuntimeManager.Playing());
         sound.StopMusic();
         Assert.Empty(RuntimeManager.Playing());
+        sound.StartBunnySlideSound();
+        sound.StopMusic(); // no music handle left: the fallback stops the music, not the slide loop
+        Assert.Equal(new[] { "event:/SFX/player_slide" }, RuntimeManager.Playing());
 
         sound.CollectCoinSound();
         Assert.Equal("event:/SFX/collect_coin", RuntimeManager.OneShots.Last());

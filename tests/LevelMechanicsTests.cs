@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -288,6 +289,7 @@ public class LevelMechanicsTests : GameTest
         Assert.Equal("DeadPlayer", runner.tag);
         Host.Step();
         Assert.NotEqual(-10f, cam.position.z); // ScreenShake
+        ScreenShake.Shake(0.3f, 2f); // again mid-shake: it still ends at rest
         Host.Run(0.6f);
         Assert.Equal(-10f, cam.position.z);
         Assert.True(Find<CameraMovement>("Main Camera").dropCamera);
@@ -296,6 +298,20 @@ public class LevelMechanicsTests : GameTest
         Assert.Equal(new Vector3(40, -392), r.position);
         Assert.Equal("MPlayer", runner.tag);
         Assert.NotNull(GameObject.Find("Text_RunnerTapToStart"));
+    }
+
+    [Fact]
+    public void TheOlderRunnerTurnsOnceAtAWallThoughTwoFramesShareOnePhysicsStep()
+    {
+        Play(54);
+        PlayerController runner = Find<PlayerController>("Runner");
+        runner.transform.position = new Vector3(280, -392);
+        Host.Tap();
+        Until(() => !runner.faceRight); // turned at the wall; the next frame has no physics step:
+        typeof(PlayerController).GetMethod("Update", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(runner, null);
+        Assert.False(runner.faceRight);
+        Host.Run(0.3f);
+        Assert.True(runner.transform.position.x < 285); // running back from the wall
     }
 
     [Fact]
