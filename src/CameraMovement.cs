@@ -30,7 +30,7 @@ public class CameraMovement : MonoBehaviour
         Camera.main.orthographicSize = (133.33333f / Camera.main.aspect);
         Debug.Log("ASPECT: " + Camera.main.aspect);
         // A target, when set, must carry a Player.
-        player = target.GetComponent<Player>();
+        if (target) player = target.GetComponent<Player>();
 	}
 
 	// Update is called once per frame

@@ -96,7 +96,7 @@ public class Level_DestructionBlock : MonoBehaviour
         else if (dir.y > 0)
         {
             topLeft = new Vector2(myCollider.bounds.center.x - myCollider.bounds.extents.x + 0.1f, myCollider.bounds.center.y + myCollider.bounds.extents.y + 0.1f);
-            bottomRight = new Vector2(myCollider.bounds.center.x + myCollider.bounds.extents.x - 0.01f, myCollider.bounds.center.y + myCollider.bounds.extents.y);
+            bottomRight = new Vector2(myCollider.bounds.center.x + myCollider.bounds.extents.x - 0.1f, myCollider.bounds.center.y + myCollider.bounds.extents.y);
         }
         else if (dir.y < 0)
         {

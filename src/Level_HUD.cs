@@ -230,6 +230,7 @@ public class Level_HUD : MonoBehaviour
     public void AddChick()
     {
         chicks += 1;
+        UpdateChicksText();
     }
 
     public void ShowTextsPanel()

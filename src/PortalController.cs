@@ -64,9 +64,9 @@ public class PortalController : MonoBehaviour
             player.transform.position = secondPortal.transform.position;
             // The player leaves facing the exit portal's direction.
             player.moveX = secondPortalController.direction;
-            // The launch uses the entry portal's direction. For example, direction -1 adds -50 to
-            // Speed.x, and Speed.y always gains 50.
-            player.Speed.x += 50 * direction;
+            // The launch uses the exit portal's direction too. For example, direction -1 adds -50
+            // to Speed.x, and Speed.y always gains 50.
+            player.Speed.x += 50 * secondPortalController.direction;
             player.Speed.y += 50;
         }
     }
