@@ -544,7 +544,7 @@ public class SoundManager : MonoBehaviour
 	void StopAllEvents()
     {
 		// The music bus only: the movement and slide loops keep playing, as their flags say.
-		RuntimeManager.GetBus("bus:/MUSIC").stopAllEvents(STOP_MODE.IMMEDIATE);
+		musicBus.stopAllEvents(STOP_MODE.IMMEDIATE);
 	}
 
 	#region MuseFX
